@@ -1,0 +1,71 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Scatters three decoration sets under this object at start: scenery without collision, obstacles
+/// and physics objects.
+/// </summary>
+public class Decorations : WorldObjectSpawner {
+    public GameObject[] MeshNoCollision;
+    public GameObject[] MeshObstacle;
+    public GameObject[] MeshPhysics;
+
+    Transform _transform;
+
+    int CountNoCollisionObjects = 100;
+    int CountObstacleObjects = 10;
+    int CountPhysicsObjects = 10;
+
+    void Start() {
+        _transform = transform;
+        SpawnAllObjects();
+
+        // Remote values are read before subscribing, yet spawning above already used the counts,
+        // so remote changes only affect later spawns.
+        HandleRemoteUpdate();
+        RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
+    void SpawnAllObjects() {
+        // No collision objects  
+        for (int i = 0; i < CountNoCollisionObjects; i++) {
+            // Each array must be non-empty, or indexing the picked element fails.
+            int id = Random.Range(0, MeshNoCollision.Length);
+            // Spawned off-field at x = -100 before SpawnObject places it, so it never appears at
+            // the origin.
+            GameObject _temp = Instantiate(MeshNoCollision[id], new Vector3(-100, 0, 0), new Quaternion(0, 0, 0, 0)) as GameObject;
+            // Random yaw from 0 to 358, since the integer Range excludes 359; prefab tilt on x and
+            // z is kept.
+            _temp.transform.eulerAngles = new Vector3(MeshNoCollision[id].transform.eulerAngles.x, Random.Range(0, 359), MeshNoCollision[id].transform.eulerAngles.z);
+            _temp.transform.SetParent(_transform);
+            SpawnObject(_temp, new Vector3(1, 1, 1));
+        }
+
+        // Obstacle objects  
+        for (int i = 0; i < CountObstacleObjects; i++) {
+            int id = Random.Range(0, MeshObstacle.Length);
+            // Obstacles keep the prefab height instead of ground level.
+            GameObject _temp = Instantiate(MeshObstacle[id], new Vector3(-100, MeshObstacle[id].transform.position.y, 0), new Quaternion(0, 0, 0, 0)) as GameObject;
+            _temp.transform.eulerAngles = new Vector3(MeshObstacle[id].transform.eulerAngles.x, Random.Range(0, 359), MeshObstacle[id].transform.eulerAngles.z);
+            _temp.transform.SetParent(_transform);
+            SpawnObject(_temp, new Vector3(1, 1, 1));
+        }
+
+        // Physics objects  
+        for (int i = 0; i < CountPhysicsObjects; i++) {
+            int id = Random.Range(0, MeshPhysics.Length);
+            GameObject _temp = Instantiate(MeshPhysics[id], new Vector3(-100, 0, 0), new Quaternion(0, 0, 0, 0)) as GameObject;
+            // Physics objects keep the prefab rotation with no random yaw.
+            _temp.transform.eulerAngles = new Vector3(MeshPhysics[id].transform.eulerAngles.x, MeshPhysics[id].transform.eulerAngles.y, MeshPhysics[id].transform.eulerAngles.z);
+            _temp.transform.SetParent(_transform);
+            SpawnObject(_temp, new Vector3(1, 1, 1));
+        }
+    }
+
+    void HandleRemoteUpdate() {
+        // Current values serve as defaults when the remote key is absent.
+        CountNoCollisionObjects = RemoteSettings.GetInt("CountDecoration_NoCollision", CountNoCollisionObjects);
+        CountObstacleObjects = RemoteSettings.GetInt("CountDecoration_Obstacle", CountObstacleObjects);
+        CountPhysicsObjects = RemoteSettings.GetInt("CountDecoration_Physic", CountPhysicsObjects);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class MonsterSkinCategory
+{
+    public string TypeName;
+
+    public MonsterSkinTypeElement[] TypeElement;
+}
