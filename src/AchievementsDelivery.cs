@@ -118,8 +118,8 @@ public class AchievementsDelivery : MonoBehaviour
 
     private void Achiev_OrganicGuru()
     {
-        float totalBuyed = MonsterSkin.CountBoughtElements(SkinElementType.Organic);
-        float maximumCanSell = PrefabsMonsterSkin.CountAvailableToBuy(SkinElementType.Organic);
+        float totalBuyed = MonsterSkin.CountBoughtElements((int)MonsterSkin.eSkinCategory.Organic);
+        float maximumCanSell = PrefabsMonsterSkin.CountAvailableToBuy((int)MonsterSkin.eSkinCategory.Organic);
         
         if(totalBuyed > 0 && totalBuyed == maximumCanSell)
         {
@@ -134,8 +134,8 @@ public class AchievementsDelivery : MonoBehaviour
 
     private void Achiev_MechanicGuru()
     {
-        float totalBuyed = MonsterSkin.CountBoughtElements(SkinElementType.Mechanical);
-        float maximumCanSell = PrefabsMonsterSkin.CountAvailableToBuy(SkinElementType.Mechanical);
+        float totalBuyed = MonsterSkin.CountBoughtElements((int)MonsterSkin.eSkinCategory.Mechanic);
+        float maximumCanSell = PrefabsMonsterSkin.CountAvailableToBuy((int)MonsterSkin.eSkinCategory.Mechanic);
         
         if(totalBuyed > 0 && totalBuyed == maximumCanSell)
         {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Zone starts as a warning area and turns lethal after timeWarningZone seconds, then removes

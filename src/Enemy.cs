@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Random = UnityEngine.Random;
 using SporeAI;
 using UnityEngine.AI;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Bot monster driven by the SporeAI handler; it respawns in place instead of being destroyed, so

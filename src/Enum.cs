@@ -1,4 +1,4 @@
-using Helper;
+using static Helper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

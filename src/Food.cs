@@ -43,9 +43,9 @@ public class Food : WorldObjectSpawner, IGoalObject {
                         multipleHackCount = 2;
                     }
                 }
-                // Only Point_Collection adds DNA to the player's stored total at once. The other
+                // Only Classic adds DNA to the player's stored total at once. The other
                 // modes only grow the per-round counter, which OnPlayerWin pays out at the end.
-                if (GameMode.Link.GetGameMode() == GameMode.eGameMode.Point_Collection) {
+                if (GameMode.Link.GetGameMode() == GameMode.eGameMode.Classic) {
                     player.PlayerData.AddPlayerDNA((AddsDNA * multipleHackCount) + player.Perks.GetBonusForFood());
                     PlayerPrefs.SetInt("Data_GotDNAperRound", PlayerPrefs.GetInt("Data_GotDNAperRound") + ((AddsDNA * multipleHackCount) + player.Perks.GetBonusForFood()));
                     PlayerPrefs.SetInt("Data_AccumDNAforLevel", PlayerPrefs.GetInt("Data_AccumDNAforLevel") + ((AddsDNA * multipleHackCount) + player.Perks.GetBonusForFood()));

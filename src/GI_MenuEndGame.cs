@@ -3,13 +3,6 @@ using Game;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-
-public interface IMenu
-{
-    void Show();
-    void Hide();
-}
-
 [Serializable]
 public class AdsButton
 {
@@ -165,11 +158,11 @@ public class GI_MenuEndGame : MonoBehaviour, IMenu
                 }
                 else
                 {
-                    // Otherwise Scavenger offers saving DNA and Normal offers doubling; other
+                    // Otherwise Scavenger offers saving DNA and Classic offers doubling; other
                     // modes get no offer.
                     if(GameMode.Link.GetGameMode() == GameMode.eGameMode.Scavenger)
                         AdsButtons[(int)eAdsButton.SaveDNA].ShowButton(GameConstants.TimeToHideEndRoundAdsButton);
-                    else if(GameMode.Link.GetGameMode() == GameMode.eGameMode.Normal)
+                    else if(GameMode.Link.GetGameMode() == GameMode.eGameMode.Classic)
                         AdsButtons[(int)eAdsButton.DoubleDNA].ShowButton(GameConstants.TimeToHideEndRoundAdsButton);
                 }
 
@@ -324,8 +317,8 @@ public class GI_MenuEndGame : MonoBehaviour, IMenu
         if (PlayerPrefs.GetInt("Data_AdsShowCount") >= _adsDisplayFreq)
         {
             PlayerPrefs.DeleteKey("Data_AdsShowCount");
-            // Interstitials are shown only in the Free version.
-            if (AdsManager.Instance != null && VersionControl.Version == VersionControl.eVersion.Free)
+            // Interstitials are shown only in the F2P version.
+            if (AdsManager.Instance != null && VersionControl.Version == VersionControl.eVersion.F2P)
             {
                 AdsManager.Instance.ShowInterstitial();
             }

@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour {
         Debug.Log("GameManager.StartNewGame===========>");
         this.SessionTime = 0;
         // Max health is set before Spawn so the player spawns with the skin's current value.
-        player.SetMaxHealth(player.Skin.GetActualTotalValue(Parameters.MaxHealth));
+        player.SetMaxHealth(player.Skin.GetActualTotalValue((int)ImproveParams.ImproveParamTypes.MaxHealth));
         player.Spawn();
         EnemyManager.Link.SpawnAllEnemy();
         DeathBallManager.Link.DisableAllDeathBallStatus();
@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour {
         GI_Menu.Link.HideAllMenu();
         SetGameStatus(eGameStatus.Game);
         this.player.Spawn();
-        this.player.SetMaxHealth(this.player.Skin.GetActualTotalValue(Parameters.MaxHealth));
+        this.player.SetMaxHealth(this.player.Skin.GetActualTotalValue((int)ImproveParams.ImproveParamTypes.MaxHealth));
         this.player.SetHealth(this.player.GetMaxHealth());
         EnemyManager.Link.SpawnAllEnemy();
         TrapsManager.Link.SpawnAllTrap<TrapWorm>(TrapsManager.Link.PoolGigantWorms);

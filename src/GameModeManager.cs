@@ -96,7 +96,7 @@ public class GameModeManager : MonoBehaviour {
         GI_Menu.Link.UI.EndGamePanel.objSaveDNAButton.SetActive(false);
         _player.gameObject.SetActive(false);
         DelegatesManager.OnPlayerWinInGameMode(GameMode.Link.GetGameMode());
-        YAdsController.ShowInsert(YandexAds.Format.Interstitial, "胜利失败");
+        YAdsController.ShowInsert(1, "胜利失败");
     }
 
     public int ActualNeedMoneyForWinScavengerMode() {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Helper;
+using static Helper;
 
 public class MI_MenuOfferWall : MonoBehaviour, IMenu
 {

@@ -153,7 +153,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
         // Restores the worn skin, dropping any try-on preview before leaving.
         Player.Skin.UpdateSkin(false);
         Hide();
-        MI_Menu.Link.AllMenu[(int)MI_Menu.EMenu.Main].Show();
+        MI_Menu.Link.AllMenu[(int)MI_Menu.eMenu.Main].Show();
 
         if (ActualDrum != null)
         {
@@ -198,7 +198,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
                 AbilitiesElement CheckElement = PrefabsAbilities.Link.PoolAbilitiesData[ActualDrum.GetActualSelectElement()];
 
                 // Если способнойсть уже анлокнулась.
-                if (Player.Abilities.AbilityStatus[ActualDrum.GetActualSelectElement()] == (int)IDrumElement.eElementStatus.Weared) return;
+                if (Player.Abilities.AbilityStatus[ActualDrum.GetActualSelectElement()] == (int)StoreDrum.eElementStatus.Bought) return;
 
                 if (Player.PlayerData.GetPlayerDNA() >= CheckElement.Cost)
                 {

@@ -43,7 +43,7 @@ public class MI_StoreAds : MonoBehaviour
                 // Показываем полноэкранную рекламу.
                 if (AdsManager.Instance != null)
                 {
-                    if (VersionControl.Version == eVersion.Android)
+                    if (VersionControl.Version == VersionControl.eVersion.F2P)
                     {
                         // Показываем полноэкранную рекламу.
                         AdsManager.Instance.ShowInterstitial();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
 using Object = System.Object;
 using TMPro;

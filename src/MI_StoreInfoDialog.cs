@@ -57,7 +57,7 @@ public class MI_StoreInfoDialog : DialogMenuController
                 }
             case eActualDialog.BuyImproveParams:
                 {
-                    ImproveParams.ImproveParamTypes ImproveParamsType = StoreMenu.Player.ImproveParam.GetImproveParam(StoreMenu.ActualWannaBuyImproParams);
+                    int ImproveParamsType = StoreMenu.Player.ImproveParam.GetImproveParam(StoreMenu.ActualWannaBuyImproParams);
                     // Not enough level points leaves the dialog open, because this return skips
                     // OnClickCancelOffer.
                     if (StoreMenu.Player.PlayerData.GetPlayerLVLPoints() < StoreMenu.Player.ImproveParam.GetImproveParamCost(ImproveParamsType))

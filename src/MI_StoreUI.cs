@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Helper;
+using static Helper;
 
 /// <summary>
 /// One store tab: its panel, tab button and the drums shown in it, indexed by eDrumTab.
@@ -98,7 +98,7 @@ public class MI_StoreUI : MonoBehaviour
     {
         // PanelDrums must be ordered like eDrumTab, since the tab value is the array index.
         PanelDrums panelDrum = PanelDrums[(int)tab];
-        if (tab == MI_MenuStore.eDrumTab.Skin || tab == MI_MenuStore.eDrumTab.Body || tab == MI_MenuStore.eDrumTab.HindLimbs || tab == MI_MenuStore.eDrumTab.Misc)
+        if (tab == MI_MenuStore.eDrumTab.ForeLimbs || tab == MI_MenuStore.eDrumTab.Body || tab == MI_MenuStore.eDrumTab.HindLimbs || tab == MI_MenuStore.eDrumTab.Misc)
         {
             for (int drumID = 0; drumID < panelDrum.Drum.Length; drumID++)
             {
@@ -203,13 +203,13 @@ public class MI_StoreUI : MonoBehaviour
 
         float value;
 
-        // impacts is indexed by SkinParam.eParam while the texts use ImproveParamTypes; the two
+        // impacts is indexed by MonsterSkin.ImpactParams while the texts use ImproveParamTypes; the two
         // are paired explicitly here.
-        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.MaxHealth, impacts[(int)SkinParam.eParam.Hp]);
+        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.MaxHealth, impacts[(int)MonsterSkin.ImpactParams.MaxHealth]);
         FormatSkinParamsImpactText(ref txtSkinParamsImpact[(int)ImproveParams.ImproveParamTypes.MaxHealth], value);
-        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.Damage, impacts[(int)SkinParam.eParam.Damage]);
+        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.Damage, impacts[(int)MonsterSkin.ImpactParams.Damage]);
         FormatSkinParamsImpactText(ref txtSkinParamsImpact[(int)ImproveParams.ImproveParamTypes.Damage], value);
-        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.Speed, impacts[(int)SkinParam.eParam.Speed]);
+        value = MI_Menu.Link.Store.GetSkinElementDifferenceParams(ImproveParams.ImproveParamTypes.Speed, impacts[(int)MonsterSkin.ImpactParams.Speed]);
         FormatSkinParamsImpactText(ref txtSkinParamsImpact[(int)ImproveParams.ImproveParamTypes.Speed], value);
     }
 

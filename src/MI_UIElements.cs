@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Helper;
+using static Helper;
 
 public class MI_UIElements : MonoBehaviour
 {

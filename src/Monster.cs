@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using WarpPortals;
 
 /// <summary>
 /// Shared base for the player and enemies. Health is kept in 0..MaxHealth by SetHealth, and
@@ -73,13 +72,13 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   }
 
   /// <summary>
-  /// Ignored entirely while GallonOfHealth or Invulnerability is active, when this monster is
+  /// Ignored entirely while GodMode or Invulnerability is active, when this monster is
   /// already dead, or when the attacker is dead. Death events fire only during active play; the
   /// damage event always fires, with the amount truncated to int.
   /// </summary>
   public void TakeDamage(float damage, Monster attacker = null, IDamageReason damageReason = null)
   {
-    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.eType.GallonOfHealth) || this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Invulnerability) || (this.MonsterStatus == Monster.eMonsterStatus.Death || (UnityEngine.Object) attacker != (UnityEngine.Object) null && attacker.MonsterStatus == Monster.eMonsterStatus.Death))
+    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.GodMode) || this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Invulnerability) || (this.MonsterStatus == Monster.eMonsterStatus.Death || (UnityEngine.Object) attacker != (UnityEngine.Object) null && attacker.MonsterStatus == Monster.eMonsterStatus.Death))
       return;
     this.SetHealth(this.GetHealth() - damage);
     // Every hit that leaves health at or below zero raises the death event again, because this
@@ -173,7 +172,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
     // The potion reuses the ability coefficient, so Abilities must be non-null whenever this buff
     // can be active. Potion and ability together apply the coefficient twice, e.g. 10 damage with
     // coef 1.5 gives 22.5.
-    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.eType.StrengtheningPotion))
+    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.IncDamage))
       num *= this.Abilities.StrengtheningCoef;
     if (this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Strengthening))
       num *= this.Abilities.StrengtheningCoef;
@@ -185,7 +184,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
     float num = RemoteSettingsMonster.Link.GetBasicSpeed() + this.ImproveParam.GetImproveValue(ImproveParams.ImproveParamTypes.Speed, -999f, 0);
     // Same rule as damage: potion plus Acceleration ability multiply twice, and the potion needs
     // Abilities present.
-    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.eType.AccelerationPotion))
+    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.IncSpeed))
       num *= this.Abilities.AccelerationCoef;
     if (this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Acceleration))
       num *= this.Abilities.AccelerationCoef;

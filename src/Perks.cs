@@ -1,4 +1,4 @@
-using Helper;
+using static Helper;
 using UnityEngine;
 
 public class Perks 

@@ -46,14 +46,14 @@ public class PlayerBuffs
             return;
         }
 
-        // Round and level counters are increased in every mode. Only Arcade also adds the DNA to
+        // Round and level counters are increased in every mode. Only Classic also adds the DNA to
         // the saved wallet directly.
         PlayerPrefs.SetInt("Data_GotDNAperRound", PlayerPrefs.GetInt("Data_GotDNAperRound") + BonusDNACount);
         PlayerPrefs.SetInt("Data_AccumDNAforLevel", PlayerPrefs.GetInt("Data_AccumDNAforLevel") + BonusDNACount);
 
         _player.PopUpCurrency.Show(true, Currency.eCurrency.DNA, _player.bodyTransform.position);
 
-        if (GameMode.Link.GetGameMode() == GameMode.GameModes.Arcade)
+        if (GameMode.Link.GetGameMode() == GameMode.eGameMode.Classic)
         {
             _player.PlayerData.AddPlayerDNA(BonusDNACount);
         }

@@ -125,7 +125,7 @@ public class PlayerQuest : WorldObjectSpawner
         DisableAllQuestPoint();
 
         // All platforms are already hidden above, so other game modes show none.
-        if(GameMode.Link.GetGameMode() != GameMode.eGameMode.SinglePlayer)
+        if(GameMode.Link.GetGameMode() != GameMode.eGameMode.Classic)
         {
             return;
         }

@@ -15,6 +15,15 @@ public class UIAchievementsItem : MonoBehaviour
     public List<Image> imgProgressItems;
 
     /// <summary>
+    /// Indexes sprProgressBar of MI_MenuAchievements.
+    /// </summary>
+    public enum eProgressType
+    {
+        normal,
+        active
+    }
+
+    /// <summary>
     /// Claims the bonus for the achievement type this row was set up with.
     /// </summary>
     public void GrabBonus()

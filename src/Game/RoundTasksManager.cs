@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Helper;
+using static Helper;
 
 namespace Game
 {

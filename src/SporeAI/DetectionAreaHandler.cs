@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Helper;
+using static Helper;
 using SporeAI;
-using TrapsManager;
 using UnityEngine;
 
 namespace SporeAI
@@ -71,10 +70,10 @@ namespace SporeAI
 
                     // Trap checks run apart from the tag checks, so an object can reach both a tag
                     // tracker and the trap tracker.
-                    if (TrapsManager.TrapsManager.Link.IsDebuffDamage(obj.gameObject) ||
-                        TrapsManager.TrapsManager.Link.IsMonsterHeal(obj.gameObject) ||
-                        TrapsManager.TrapsManager.Link.IsBuffRock(obj.gameObject) ||
-                        TrapsManager.TrapsManager.Link.IsDeathTrap(obj.gameObject))
+                    if (TrapsManager.Link.IsDebuffDamage(obj.gameObject) ||
+                        TrapsManager.Link.IsMonsterHeal(obj.gameObject) ||
+                        TrapsManager.Link.IsBuffRock(obj.gameObject) ||
+                        TrapsManager.Link.IsDeathTrap(obj.gameObject))
                     {
                         DetectedTrapInArea.OnTrapWasDetectedInArea(obj);
                     }
@@ -121,9 +120,9 @@ namespace SporeAI
                 DetectedOtherObjectsInArea.OnLevelBorderLeftArea(detectedObject);
             }
 
-            if (TrapsManager.TrapsManager.Link.IsDebuffDamage(detectedObject.gameObject) ||
-                TrapsManager.TrapsManager.Link.IsMonsterHeal(detectedObject.gameObject) ||
-                TrapsManager.TrapsManager.Link.IsBuffRock(detectedObject.gameObject) || TrapsManager.TrapsManager.Link.IsDeathTrap(detectedObject.gameObject))
+            if (TrapsManager.Link.IsDebuffDamage(detectedObject.gameObject) ||
+                TrapsManager.Link.IsMonsterHeal(detectedObject.gameObject) ||
+                TrapsManager.Link.IsBuffRock(detectedObject.gameObject) || TrapsManager.Link.IsDeathTrap(detectedObject.gameObject))
             {
                 DetectedTrapInArea.OnTrapLeftArea(detectedObject);
             }

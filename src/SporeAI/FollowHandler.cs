@@ -57,7 +57,7 @@ namespace SporeAI
             // Clearing the target resets the move animation parameter to 1.
             if(obj == null)
             {
-                _controller.GetAnimationController().Move(1f);
+                _controller.GetAnimationController().Move(1f, false);
             }
             Delegates.OnEnemyChangePursuedObject(_controller, obj);
         }

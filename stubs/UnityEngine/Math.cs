@@ -186,6 +186,7 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Max(float a, float b) => a > b ? a : b;
         public static float Clamp01(float f) => f < 0f ? 0f : f > 1f ? 1f : f;
         public static float Clamp(float f, float min, float max) => f < min ? min : f > max ? max : f;
     }

@@ -269,6 +269,7 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public Transform root => _parent == null ? this : _parent.root;
+        public bool IsChildOf(Transform parent) => this == parent || _parent != null && _parent.IsChildOf(parent);
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
