@@ -216,6 +216,8 @@ public class YAdsController : MonoBehaviour
     	if (msg.Contains ("REWARD_VIDEO")) {
 			if (msg.Contains ("reward"))  //OnVideoCompleted
 			{
+				if (AdsManager.Instance != null)
+					AdsManager.Instance.OnRewardedVideoCompleted();
 			} else if (msg.Contains ("failed"))  //OnVideoErrored
 			{
 			}else if (msg.Contains ("clicked")) //REWARD_VIDEO_CLICKED 视频被点击

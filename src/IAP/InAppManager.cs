@@ -56,6 +56,27 @@ namespace IAP
             {
                 return;
             }
+
+            // Create a builder with the products this game sells, then hand it to Unity Purchasing.
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            for (int i = 0; i < pSkinSet.GetLength(0); i++)
+            {
+                builder.AddProduct(pSkinSet[i, 0], ProductType.NonConsumable);
+            }
+            for (int i = 0; i < pStarterPack.GetLength(0); i++)
+            {
+                builder.AddProduct(pStarterPack[i, 0], ProductType.NonConsumable);
+            }
+            builder.AddProduct(pMoney5000, ProductType.Consumable);
+            builder.AddProduct(pMoney25000, ProductType.Consumable);
+            builder.AddProduct(pSpecMoney5, ProductType.Consumable);
+            builder.AddProduct(pSpecMoney25, ProductType.Consumable);
+            builder.AddProduct(pRareLootbox5, ProductType.Consumable);
+            builder.AddProduct(pRareLootbox25, ProductType.Consumable);
+            builder.AddProduct(pDifferentLootbox15, ProductType.Consumable);
+            builder.AddProduct(pDifferentLootbox75, ProductType.Consumable);
+            builder.AddProduct(pNoAds, ProductType.NonConsumable);
+            UnityPurchasing.Initialize(this, builder);
         }
 
         private bool IsInitialized()

@@ -70,6 +70,7 @@ namespace StandIn
             Physics.Reset();
             RemoteSettings.Reset();
             PlayerPrefs.Reset();
+            UnityEngine.Purchasing.Billing.AnswerPaid = false;
         }
 
         internal static int SceneIndex(string name)
