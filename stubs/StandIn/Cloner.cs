@@ -83,7 +83,7 @@ namespace StandIn
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (script && !IsSerialized(f)) continue;
+                    if (f.IsInitOnly || script && !IsSerialized(f)) continue;
                     f.SetValue(to, Copy(f.GetValue(from), map, script));
                 }
             }
@@ -91,7 +91,7 @@ namespace StandIn
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) return false;
+            if (f.GetCustomAttribute<NonSerializedAttribute>() != null) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return IsSerializableType(f.FieldType);
         }

@@ -1,13 +1,43 @@
-// Stand-in for Unity's NavMeshAgent.
+// Stand-in for Unity's NavMeshAgent: it walks its object straight toward the destination on the
+// ground plane at its speed each frame, facing where it goes. There is no navigation mesh.
+using StandIn;
+
 namespace UnityEngine.AI
 {
-    public sealed class NavMeshAgent : Behaviour
+    public sealed class NavMeshAgent : Behaviour, IStepped
     {
         public float speed = 3.5f;
+        public float stoppingDistance;
         public bool isStopped;
 
-        public bool SetDestination(Vector3 target) => true;
+        Vector3 _destination;
+        public bool hasPath { get; private set; }
 
-        public void ResetPath() { }
+        internal override void OnAttached() => Engine.stepped.Add(this);
+
+        public bool SetDestination(Vector3 target)
+        {
+            _destination = target;
+            hasPath = true;
+            return true;
+        }
+
+        public void ResetPath() => hasPath = false;
+
+        void IStepped.Step()
+        {
+            if (!hasPath || isStopped) return;
+            Vector3 position = transform.position;
+            Vector3 offset = new Vector3(_destination.x - position.x, 0f, _destination.z - position.z);
+            float distance = offset.magnitude;
+            if (distance <= stoppingDistance + 1e-3f)
+            {
+                hasPath = false;
+                return;
+            }
+            float step = speed * Time.deltaTime;
+            transform.position = position + offset.normalized * (step < distance ? step : distance);
+            transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(offset.x, offset.z) * Mathf.Rad2Deg, 0f);
+        }
     }
 }
