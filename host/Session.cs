@@ -1,8 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using CnControls;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -22,8 +29,8 @@ namespace Host
             UnityEngine.Random.InitState(seed);
             if (dataDir != null) Application.persistentDataPath = Path.GetFullPath(dataDir);
             Application.identifier = VersionControl.F2PBundleID;
-            Engine.AddScene("Menu", Scenes.BuildMenu);
-            Engine.AddScene("Game", Scenes.BuildGame);
+            Engine.AddScene("Menu", MenuScene.Build);
+            Engine.AddScene("Game", GameScene.Build);
         }
 
         public void Start()
@@ -56,12 +63,31 @@ namespace Host
                     case "wait":
                         Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                         break;
+                    case "tap":
+                        Tap(rest);
+                        Engine.Step();
+                        break;
+                    case "text":
+                        Text(rest);
+                        Engine.Step();
+                        break;
+                    case "stick":
+                        Stick(rest);
+                        Engine.Step();
+                        break;
+                    case "key":
+                        Engine.PressKey(Enum.Parse<KeyCode>(rest.Trim()));
+                        Engine.Step();
+                        break;
+                    case "show":
+                        Show();
+                        break;
                     default:
                         _out.WriteLine("unknown command: " + words[0]);
                         break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidOperationException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidOperationException || e is OverflowException)
             {
                 _out.WriteLine("error: " + e.Message);
             }
@@ -74,6 +100,132 @@ namespace Host
         {
             int frames = Mathf.RoundToInt(seconds / Time.deltaTime);
             for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.Step();
+        }
+
+        /// <summary>
+        /// "Target.Method args": a button wired to that method of a component type (its active
+        /// instance first, the first in the hierarchy when there are several) or of the component of
+        /// an active object of that name. "Object": the onClick of the Button on that active object.
+        /// </summary>
+        public void Tap(string command)
+        {
+            string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) throw new ArgumentException("tap what?");
+            string target = words[0];
+            string args = words.Length > 1 ? words[1] : string.Empty;
+            GameObject named = FindActive(target);
+            if (named != null && named.GetComponent<Button>() != null && args.Length == 0)
+            {
+                named.GetComponent<Button>().onClick.Invoke();
+                return;
+            }
+            int dot = target.LastIndexOf('.');
+            if (dot < 0) throw new ArgumentException("no active button named " + target);
+            string method = target.Substring(dot + 1);
+            Component component = Resolve(target.Substring(0, dot), c => FindMethod(c.GetType(), method) != null);
+            MethodInfo info = FindMethod(component.GetType(), method);
+            object[] values = ParseArgs(info.GetParameters(), args);
+            try
+            {
+                info.Invoke(component, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+            }
+        }
+
+        /// <summary>"Target.field value": types into that InputField and ends the edit.</summary>
+        public void Text(string command)
+        {
+            string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string target = words[0];
+            string value = words.Length > 1 ? words[1] : string.Empty;
+            int dot = target.LastIndexOf('.');
+            if (dot < 0) throw new ArgumentException("text needs Target.field");
+            string fieldName = target.Substring(dot + 1);
+            Component component = Resolve(target.Substring(0, dot), c => c.GetType().GetField(fieldName) != null);
+            var field = component.GetType().GetField(fieldName).GetValue(component) as InputField;
+            if (field == null) throw new ArgumentException(target + " is not an input field");
+            field.text = value;
+            field.onEndEdit.Invoke(value);
+        }
+
+        /// <summary>"X Z": holds the on-screen joystick at that direction; "0 0" lets go.</summary>
+        public void Stick(string command)
+        {
+            string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            float x = float.Parse(words[0], CultureInfo.InvariantCulture), z = float.Parse(words[1], CultureInfo.InvariantCulture);
+            var joystick = (SimpleJoystick)Object.FindObjectsOfType(typeof(SimpleJoystick)).FirstOrDefault();
+            if (joystick == null) throw new InvalidOperationException("no joystick on screen");
+            if (x == 0f && z == 0f) joystick.OnPointerUp(null);
+            else joystick.OnDrag(new PointerEventData { pressPosition = Vector2.zero, position = new Vector2(x, z) * joystick.MovementRange });
+        }
+
+        /// <summary>The active menus, then every active text on screen.</summary>
+        public void Show()
+        {
+            foreach (GameObject go in Hierarchy())
+                foreach (Component c in go.GetComponents<Component>())
+                    if (c is IMenu) _out.WriteLine("menu: " + c.GetType().Name);
+            foreach (GameObject go in Hierarchy())
+            {
+                string text = go.GetComponent<UnityEngine.UI.Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text ?? go.GetComponent<InputField>()?.text;
+                if (!string.IsNullOrEmpty(text)) _out.WriteLine(go.name + ": " + text.Replace("\n", " / "));
+            }
+        }
+
+        /// <summary>The scene's objects (the active ones only, or all), depth first in hierarchy order.</summary>
+        static IEnumerable<GameObject> Hierarchy(bool activeOnly = true)
+        {
+            var stack = new Stack<Transform>();
+            List<GameObject> roots = Engine.Roots();
+            for (int i = roots.Count - 1; i >= 0; i--) stack.Push(roots[i].transform);
+            while (stack.Count > 0)
+            {
+                Transform t = stack.Pop();
+                if (activeOnly && !t.gameObject.activeSelf) continue;
+                yield return t.gameObject;
+                for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+            }
+        }
+
+        static GameObject FindActive(string name) => Hierarchy().FirstOrDefault(go => go.name == name);
+
+        /// <summary>
+        /// A component type by name (an active instance first, the first in hierarchy order), else an
+        /// active object of that name and its component that fits.
+        /// </summary>
+        static Component Resolve(string target, Func<Component, bool> fits)
+        {
+            foreach (bool activeOnly in new[] { true, false })
+                foreach (GameObject go in Hierarchy(activeOnly))
+                    foreach (Component c in go.GetComponents<Component>())
+                        if (c.GetType().Name == target || c.GetType().FullName == target) return c;
+            Component fit = FindActive(target)?.GetComponents<Component>().FirstOrDefault(fits);
+            if (fit == null) throw new ArgumentException("nothing on screen answers to " + target);
+            return fit;
+        }
+
+        static MethodInfo FindMethod(Type type, string name)
+            => type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == name);
+
+        static object[] ParseArgs(ParameterInfo[] parameters, string args)
+        {
+            string[] words = parameters.Length == 0 ? new string[0] : args.Split(' ', parameters.Length, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length != parameters.Length) throw new ArgumentException("expected " + parameters.Length + " argument(s)");
+            var values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type t = parameters[i].ParameterType;
+                values[i] = t == typeof(string) ? words[i]
+                    : t == typeof(bool) ? bool.Parse(words[i])
+                    : t == typeof(float) ? (object)float.Parse(words[i], CultureInfo.InvariantCulture)
+                    : t == typeof(int) ? (object)int.Parse(words[i], CultureInfo.InvariantCulture)
+                    : t.IsEnum ? Enum.Parse(t, words[i])
+                    : throw new ArgumentException("cannot pass a " + t.Name);
+            }
+            return values;
         }
     }
 }

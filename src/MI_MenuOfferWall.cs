@@ -18,8 +18,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
     public void Show()
     {
 		Debug.Log ("MI_MenuOfferWall==============>");
-        // This deactivates the object, the same as Hide.
-        gameObject.SetActive(false);
+        gameObject.SetActive(true);
     }
 
     private OfferWall.PrizeForAds GetRandomPrizeForAds()

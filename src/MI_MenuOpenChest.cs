@@ -172,8 +172,8 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
 
     private void GeneratePrize()
     {
-        // Range(0, 101) yields 0..100: 0-69 points, 70-89 skin discount, 90-100 one DNA; with no
-        // skin element available, 70-89 also falls back to points.
+        // Range(0, 101) yields 0..100: 0-69 DNA, 70-89 skin discount, 90-100 one level point; with
+        // no skin element available, 70-89 also falls back to DNA.
         int random = UnityEngine.Random.Range(0, 101);
 
         GeneratedSkinElement gen = MonsterSkin.GenerateRandomSkinElement();
@@ -182,8 +182,8 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
 
         if (random < 70 || (random < 90 && ame == null))
         {
-            PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.LVLPoints);
-            // Integer Range excludes the upper bound, so points are 1000..1999.
+            PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.DNA);
+            // Integer Range excludes the upper bound, so DNA is 1000..1999.
             PlayerPrefs.SetInt("LootboxPrize_Value", UnityEngine.Random.Range(1000, 2000));
         }
         else if (random < 90)
@@ -195,7 +195,7 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         }
         else
         {
-            PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.DNA);
+            PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.LVLPoints);
             PlayerPrefs.SetInt("LootboxPrize_Value", 1);
         }
 

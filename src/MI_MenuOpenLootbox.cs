@@ -237,7 +237,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 			case LootboxManager.ePrizeType.DNA:
 				_PrizeCard.Icon.sprite = LootboxManager.Link.sprPrizeIcon[(int)type];
 				_PrizeCard.Background.sprite = LootboxManager.Link.sprPrizeBackground[(int)type];
-				// A value of 1 (a single DNA) shows no number on the card.
+				// A value of 1 (a single level point) shows no number on the card.
 				_PrizeCard.Text.text = LootboxManager.Link.GetActualPrizeValue() > 1 ? LootboxManager.Link.GetActualPrizeValue().ToString() : string.Empty;
 
 				_PrizeCard.Text.fontSize = 100f;

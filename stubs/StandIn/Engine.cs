@@ -117,7 +117,11 @@ namespace StandIn
             Each("Update");
             StepCoroutines();
             foreach (IStepped part in stepped.ToArray())
-                if (part is Behaviour b && !b.destroyed && b.isActiveAndEnabled) part.Step();
+            {
+                if (!(part is Behaviour b) || b.destroyed || !b.isActiveAndEnabled) continue;
+                try { part.Step(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             Each("LateUpdate");
 
             foreach (Object obj in toDestroy.ToArray()) DestroyNow(obj);
@@ -157,6 +161,23 @@ namespace StandIn
             behaviours.RemoveAll(b => b.destroyed);
             stepped.RemoveAll(s => ((Object)s).destroyed);
             coroutines.RemoveAll(c => c.done);
+        }
+
+        /// <summary>A prefab: an object outside the scene that Instantiate copies; it gets no messages.</summary>
+        public static GameObject Prefab(string name, bool ui = false)
+        {
+            GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.isAsset = true;
+            return go;
+        }
+
+        /// <summary>The scene's root objects in creation order.</summary>
+        public static List<GameObject> Roots()
+        {
+            var roots = new List<GameObject>();
+            foreach (GameObject go in SceneObjects())
+                if (go.transform.parent == null) roots.Add(go);
+            return roots;
         }
 
         internal static IEnumerable<GameObject> SceneObjects()

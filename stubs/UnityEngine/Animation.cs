@@ -1,6 +1,6 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo and StateMachineBehaviour. The Animator plays a
 // controller given as data (StandIn.AnimatorController): states with a name, tag and length,
-// animation events at times, attached StateMachineBehaviours; transitions on a trigger or a bool,
+// animation events at times, children it shows or hides, attached StateMachineBehaviours; transitions on a trigger or a bool,
 // from any state or one state, and exit transitions when a state ends.
 using System.Collections.Generic;
 using StandIn;
@@ -95,6 +95,8 @@ namespace UnityEngine
             if (!_entered)
             {
                 _entered = true;
+                foreach (KeyValuePair<string, bool> shown in _state.activates)
+                    transform.Find(shown.Key)?.gameObject.SetActive(shown.Value);
                 AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
                 foreach (StateMachineBehaviour behaviour in _state.behaviours) behaviour.OnStateEnter(this, info, 0);
                 FireEvents(-1f, _time);
@@ -156,6 +158,8 @@ namespace StandIn
         public string next;
         public readonly List<AnimationEvent> events = new List<AnimationEvent>();
         public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        /// <summary>Children (by path) that the state's clip shows or hides.</summary>
+        public readonly Dictionary<string, bool> activates = new Dictionary<string, bool>();
     }
 
     /// <summary>From a state (or any state when from is null) to another, on a trigger or a bool.</summary>
