@@ -193,18 +193,20 @@ namespace Host
         static GameObject FindActive(string name) => Hierarchy().FirstOrDefault(go => go.name == name);
 
         /// <summary>
-        /// A component type by name (an active instance first, the first in hierarchy order), else an
-        /// active object of that name and its component that fits.
+        /// A component type by name, else an object of that name and its component that fits; active
+        /// ones first, then inactive ones, each in hierarchy order.
         /// </summary>
         static Component Resolve(string target, Func<Component, bool> fits)
         {
             foreach (bool activeOnly in new[] { true, false })
+            {
                 foreach (GameObject go in Hierarchy(activeOnly))
                     foreach (Component c in go.GetComponents<Component>())
                         if (c.GetType().Name == target || c.GetType().FullName == target) return c;
-            Component fit = FindActive(target)?.GetComponents<Component>().FirstOrDefault(fits);
-            if (fit == null) throw new ArgumentException("nothing on screen answers to " + target);
-            return fit;
+                foreach (GameObject go in Hierarchy(activeOnly))
+                    if (go.name == target && go.GetComponents<Component>().FirstOrDefault(fits) is Component fit) return fit;
+            }
+            throw new ArgumentException("nothing in the scene answers to " + target);
         }
 
         static MethodInfo FindMethod(Type type, string name)

@@ -18,12 +18,10 @@ public class Decorations : WorldObjectSpawner {
 
     void Start() {
         _transform = transform;
-        SpawnAllObjects();
 
-        // Remote values are read before subscribing, yet spawning above already used the counts,
-        // so remote changes only affect later spawns.
         HandleRemoteUpdate();
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+        SpawnAllObjects();
     }
 
     void SpawnAllObjects() {

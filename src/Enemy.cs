@@ -379,7 +379,7 @@ public class Enemy : Monster, ISporeAIController
 
     /// <summary>
     /// Death and behaviour events are bound only while active, so disabled pooled enemies never
-    /// react to them.
+    /// react to them; an active bot is also one the player can bite (BitesManager).
     /// </summary>
     void OnEnable()
     {
@@ -389,7 +389,8 @@ public class Enemy : Monster, ISporeAIController
         Delegates.Behaviour_OnEnemyLeftFollowZone += DecideAboutBehaviour;
         Delegates.Behaviour_OnWalkingFoodDeath += DecideAboutBehaviour;
         Delegates.Behaviour_OnWalkingFoodLeftFollowZone += DecideAboutBehaviour;
-
+        if (BitesManager.Link != null)
+            BitesManager.Link.AddEnemy(this);
     }
 
     void OnDisable()
@@ -400,7 +401,8 @@ public class Enemy : Monster, ISporeAIController
         Delegates.Behaviour_OnEnemyLeftFollowZone -= DecideAboutBehaviour;
         Delegates.Behaviour_OnWalkingFoodDeath -= DecideAboutBehaviour;
         Delegates.Behaviour_OnWalkingFoodLeftFollowZone -= DecideAboutBehaviour;
-
+        if (BitesManager.Link != null)
+            BitesManager.Link.DeleteEnemy(this);
     }
 
     /// <summary>
@@ -440,8 +442,8 @@ public class Enemy : Monster, ISporeAIController
     }
 
     /// <summary>
-    /// Health below 30% always gives false; at or above 30% the result is always true, whatever the
-    /// rolls.
+    /// Health below 30% always gives false; from 70% a roll of 0-70 gives true, from 40% to 70% a roll
+    /// of 0-30; anything else gives false.
     /// </summary>
     public bool IsBotVisitOnCemetery()
     {
@@ -461,7 +463,7 @@ public class Enemy : Monster, ISporeAIController
             return true;
         }
 
-        return true;
+        return false;
     }
     /// <summary>
     /// Behaviour events are broadcast to every bot, so each enemy ignores events raised for another

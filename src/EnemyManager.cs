@@ -28,9 +28,7 @@ public class EnemyManager : MonoBehaviour {
         }
         int _countBots = GameConstants.GameMode_CountBot(GameMode.Link.GetGameMode());
         for (int i = 0; i < PoolEnemy.Length; i++) {
-            // Uses >, so indices 0 through _countBots stay active: one more bot than
-            // GameMode_CountBot returns.
-            if (i > _countBots) {
+            if (i >= _countBots) {
                 PoolEnemy[i].SetActive(false);
                 continue;
             }

@@ -73,6 +73,7 @@ public class GameModeManager : MonoBehaviour {
             winReason = winReason.Replace("You win! You get ", "你赢了！你得到了");
         }
         GI_Menu.Link.UI.EndGamePanel.txtDeathText.text = winReason;
+        GI_Menu.Link.EndGame.Show();
         // Nothing is paid when the round total is 0 or less. Scavenger doubles the total, while
         // other modes add 300.
         if (PlayerPrefs.GetInt("Data_GotDNAperRound") > 0) {
@@ -84,7 +85,6 @@ public class GameModeManager : MonoBehaviour {
                 GI_Menu.Link.UI.showEndRoundGotDNA(PlayerPrefs.GetInt("Data_GotDNAperRound") +   300);
             }
         }
-        GI_Menu.Link.EndGame.Show();
         // The counter stops increasing at 7 or 999.
         if (PlayerPrefs.GetInt("Data_RateShowCount") != 7 && PlayerPrefs.GetInt("Data_RateShowCount") != 999) {
             PlayerPrefs.SetInt("Data_RateShowCount", PlayerPrefs.GetInt("Data_RateShowCount") + 1);
@@ -124,7 +124,7 @@ public class GameModeManager : MonoBehaviour {
         if (GameMode.Link.GetGameMode() != GameMode.eGameMode.Scavenger) {
             return;
         }
-        if (GameManager.Link.SessionTime >= GameConstants.DurationScavengerMode) {
+        if (GameManager.Link.SessionTime + GameConstants.ScavengerRecoverTime >= GameConstants.DurationScavengerMode) {
             return;
         }
 

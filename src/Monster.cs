@@ -112,7 +112,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
       this.Health = this.GetMaxHealth();
     // StatusBar must be set (CreateStatusBarUnderMonster) before any health change, or this
     // throws.
-    this.StatusBar.UpdateHealth(this.Health, this.MaxHealth);
+    this.StatusBar.UpdateHealth(this.Health, this.GetMaxHealth());
   }
 
   public void AddHealth(float addHealth)

@@ -185,8 +185,8 @@ public class Player : Monster
         if (monster != this)
             return;
 
-        // Deactivating the object triggers OnDisable, which unsubscribes these handlers and
-        // destroys PlayerBuffs.
+        // Deactivating the object triggers OnDisable, which unsubscribes these handlers; PlayerBuffs
+        // lives on until the player is destroyed.
         MonsterStatus = eMonsterStatus.Death;
         gameObject.SetActive(false);
     }
@@ -226,8 +226,10 @@ public class Player : Monster
     {
         DelegatesManager.OnMonsterDeath -= OnPlayerDeath;
         DelegatesManager.OnMonsterKillMonster -= OnPlayerKillEnemy;
-       
+    }
 
+    void OnDestroy()
+    {
         PlayerBuffs.Destroy();
     }
 

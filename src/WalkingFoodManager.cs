@@ -163,6 +163,7 @@ public class WalkingFoodManager : MonoBehaviour {
                 continue;
             }
             // Respawns the whole group, including any beetles that are still active.
+            beetle.gameObject.SetActive(true);
             beetle.Spawn(beetle.Handler.Controller);
         }
     }

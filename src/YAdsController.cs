@@ -189,12 +189,12 @@ public class YAdsController : MonoBehaviour
 
 
 	/// <summary>
-	/// Range(0, 100) yields 0 to 99. So rate 30 passes 31 times in 100, rate 100 or more always
-	/// passes, and below 0 never does.
+	/// Range(0, 100) yields 0 to 99. So rate 30 passes 30 times in 100, rate 100 or more always
+	/// passes, and 0 or below never does.
 	/// </summary>
 	public static bool Rate (int rate)
 	{
-		return rate >= UnityEngine.Random.Range (0, 100);
+		return rate > UnityEngine.Random.Range (0, 100);
 	}
 
 	/// <summary>

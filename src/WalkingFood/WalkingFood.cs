@@ -170,10 +170,10 @@ namespace WalkingFood
                             multiplier = 2;
                         }
                     }
-                    // Only Survive puts DNA into the player's wallet. Every mode adds the same
+                    // Only Classic puts DNA into the player's wallet. Every mode adds the same
                     // amount to the round and level counters. The perk bonus is added after
                     // multiplying, so it is never doubled.
-                    if(GameMode.Link.GetGameMode() == GameMode.eGameMode.Survive)
+                    if(GameMode.Link.GetGameMode() == GameMode.eGameMode.Classic)
                     {
                         player.PlayerData.AddPlayerDNA(RewardDNA * multiplier + player.Perks.GetBonusForFood());
                         PlayerPrefs.SetInt("Data_GotDNAperRound", PlayerPrefs.GetInt("Data_GotDNAperRound") + (RewardDNA * multiplier + player.Perks.GetBonusForFood()));

@@ -53,6 +53,12 @@ namespace Game.Tests
 
         public static Player Me => GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
 
+        /// <summary>The round's player, alive or not.</summary>
+        public static Player Hero => GameManager.Link.player;
+
+        /// <summary>Chooses the mode in the menu and plays: the "Game" scene is loaded and started.</summary>
+        public void StartRound(string mode = "Classic") => Do("tap MI_MenuGameMode.Show", "tap MI_MenuGameMode.ChooseGameMode " + mode, "tap MI_MenuGameMode.LoadNewGameLevel", "wait 0.02");
+
         /// <summary>The scene's component of that type, an active one first.</summary>
         public static T Get<T>() where T : Component
         {
