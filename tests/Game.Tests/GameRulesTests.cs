@@ -179,7 +179,8 @@ namespace Game.Tests
         {
             using var play = new Play();
             play.StartRound();
-            Enemy bot = Active<Enemy>().First(b => b.Level > Hero.Level);
+            Enemy bot = StillBot();
+            bot.Level = Hero.Level + 1;
             var fill = bot.GetComponentInChildren<FillSpriteRenderer>().GetComponent<SpriteRenderer>();
             bot.SetHealth(bot.GetMaxHealth());
             float full = fill.size.x;
@@ -206,9 +207,10 @@ namespace Game.Tests
             try
             {
                 play.Restart();
-                string log = play.Do("tap MI_MenuMain.Show", "tap MI_MenuMain.Show", "tap MI_MenuMain.Show");
-                Assert.DoesNotContain("showInteractionAD", log);
-                Assert.Contains("insert not show", log);
+                int from = play.Log.Length;
+                Assert.Contains("insert not show", play.Do("tap MI_MenuMain.Show"));
+                for (int i = 0; i < 300; i++) YAdsController.ShowInsert(1, "test");
+                Assert.DoesNotContain("showInteractionAD", play.Log.Substring(from));
             }
             finally
             {
