@@ -110,8 +110,8 @@ public class GameModeManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the player's death in Scavenger, with time left, opens the revival menu and starts the
-    /// countdown.
+    /// Only the player's death in Scavenger, with more than the revival time left, opens the
+    /// revival menu and starts the countdown.
     /// </summary>
     public void OnPlayerDeath(Monster monster, IDamageReason killer) {
         if (monster != _player) {
