@@ -10,10 +10,6 @@ namespace Game.Tests
     /// <summary>The rules the round's jobs rest on: DNA per mode, fights, buffs, traps, timers, awards.</summary>
     public class GameRulesTests
     {
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-
-        static void Near(Component what, float dx = 1.5f) => what.transform.position = Hero.transform.position + new Vector3(dx, 0f, 0f);
-
         static Enemy StillBot()
         {
             Enemy bot = Active<Enemy>().First();

@@ -11,12 +11,8 @@ namespace Game.Tests
     /// <summary>Jobs 22 to 35: the "Game" scene, driven through the host's commands.</summary>
     public class GameTests
     {
-        static T[] Active<T>() where T : Component => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-
         /// <summary>Puts the bots to sleep, as the finished quest does, so a test's round is quiet.</summary>
         static void QuietBots() => DelegatesManager.OnEnemyFreeze();
-
-        static void Near(Component what, float dx = 1.5f) => what.transform.position = Hero.transform.position + new Vector3(dx, 0f, 0f);
 
         [Fact]
         public void Round_start_fills_the_field_and_the_hud()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Host;
@@ -55,6 +56,12 @@ namespace Game.Tests
 
         /// <summary>The round's player, alive or not.</summary>
         public static Player Hero => GameManager.Link.player;
+
+        /// <summary>The scene's active components of that type.</summary>
+        public static T[] Active<T>() where T : Component => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+
+        /// <summary>Puts a thing beside the round's player, dx along x.</summary>
+        public static void Near(Component what, float dx = 1.5f) => what.transform.position = Hero.transform.position + new Vector3(dx, 0f, 0f);
 
         /// <summary>Chooses the mode in the menu and plays: the "Game" scene is loaded and started.</summary>
         public void StartRound(string mode = "Classic") => Do("tap MI_MenuGameMode.Show", "tap MI_MenuGameMode.ChooseGameMode " + mode, "tap MI_MenuGameMode.LoadNewGameLevel", "wait 0.02");
