@@ -103,9 +103,8 @@ namespace Host
         }
 
         /// <summary>
-        /// "Target.Method args": a button wired to that method of a component type (its active
-        /// instance first, the first in the hierarchy when there are several) or of the component of
-        /// an active object of that name. "Object": the onClick of the Button on that active object.
+        /// "Target.Method args": a button wired to that method of the component Resolve finds for
+        /// Target. "Object": the onClick of the Button on that active object.
         /// </summary>
         public void Tap(string command)
         {
