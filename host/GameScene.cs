@@ -245,7 +245,7 @@ namespace Host
             return zone;
         }
 
-        /// <summary>The HUD with joystick, timer, DNA counter, buffs and ability button; the end, revival and tasks menus.</summary>
+        /// <summary>The HUD with joystick, timer, DNA counter, buffs and ability button; the end, revival and tasks menus; the notification.</summary>
         static void Interface()
         {
             Transform canvas = Ui<Canvas>("GameCanvas", null).transform;
@@ -297,6 +297,7 @@ namespace Host
             var recover = Ui<GI_MenuRecoverScavenger>("ScavengerRecover", canvas);
             recover.txtBodyText = Label("RecoverText", recover.transform, "");
             menu.ScavengerRecoverMenu = recover;
+            MenuScene.Notification(canvas);
         }
     }
 }

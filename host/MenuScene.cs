@@ -111,7 +111,8 @@ namespace Host
             _playerCamera = Obj("MenuPlayerCamera", place.parent);
             main.PlayerMenuCamera = new[] { _playerCamera };
             main.sprSound = new[] { new Sprite { name = "SoundOn" }, new Sprite { name = "SoundOff" } };
-            main.objTips = Label("Tips", main.transform, "?").gameObject;
+            main.objTips = Pulse(Label("Tips", main.transform, "?"), "TipClick").gameObject;
+            Pulse(Button("PlayButton", main.transform), "ButPlay").onClick.AddListener(main.ClickOnPlay);
             main.imgSoundSpr = Ui<Image>("SoundButton", main.transform);
             main.imgRanksMenu = Ui<Image>("RanksButton", main.transform);
             main.inptInputName = Ui<InputField>("InputName", main.transform);
@@ -154,7 +155,7 @@ namespace Host
             for (int tab = 0; tab < ui.PanelDrums.Length; tab++)
             {
                 string tabName = ((MI_MenuStore.eDrumTab)tab).ToString();
-                GameObject panel = Ui("Tab_" + tabName, store.transform);
+                GameObject panel = Ui("Tab_" + tabName, store.transform, false);
                 int drums = tab == (int)MI_MenuStore.eDrumTab.Abilities ? 1 : GameConstants.FORM_COUNT_TYPES_IN_CATEGORY;
                 ui.PanelDrums[tab] = new PanelDrums { DrumTabPanel = panel, DrumButton = Ui<Image>("TabButton_" + tabName, store.transform), Drum = new StoreDrum[drums] };
                 for (int d = 0; d < drums; d++) ui.PanelDrums[tab].Drum[d] = Drum("Drum_" + tabName + "_" + (d + 1), panel.transform);
@@ -326,6 +327,9 @@ namespace Host
                 .On("HidePrizeCardDNA", "HideCardDNA").On("HidePrizeCardLVL", "HideCardLVL").On("HidePrizeCardElement", "HideCardElement")
                 .On("HideLootbox", "HideLootbox"));
             menu._PrizeCard = PrizeCard(menu.transform);
+            menu.txtDNAcount = Pulse(Label("txtDNAcount", menu.transform, ""), "DNA");
+            menu.txtLVLPointscount = Pulse(Label("txtLVLPointscount", menu.transform, ""), "LVLPoints");
+            Pulse(Button("StoreButton", menu.transform), "StoreButton").onClick.AddListener(() => menu.ClickOnCloseMenu(0));
             var dialog = Ui<MI_LooboxInfoDialog>("LootboxDialog", menu.transform, false);
             dialog.DialogMenu = Dialog(dialog.gameObject);
             menu.InfoDialog = dialog;
@@ -416,7 +420,17 @@ namespace Host
             return wall;
         }
 
-        static void Notification(Transform canvas)
+        /// <summary>A UI element that pulses when the game asks for that name.</summary>
+        static T Pulse<T>(T element, string name) where T : Component
+        {
+            var pulse = element.gameObject.AddComponent<GameRecommendation.UIPulse>();
+            pulse.Name = name;
+            pulse.CurvePulse = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 1.2f), new Keyframe(1f, 1f));
+            return element;
+        }
+
+        /// <summary>The pop-up of achievements, completed tasks and new ranks (menu and game).</summary>
+        public static void Notification(Transform canvas)
         {
             var note = Ui<UINotification>("Notification", canvas);
             GameObject panel = Ui("Panel", note.transform, false);

@@ -75,6 +75,10 @@ namespace Host
                         Stick(rest);
                         Engine.Step();
                         break;
+                    case "pointer":
+                        Pointer(rest);
+                        Engine.Step();
+                        break;
                     case "key":
                         Engine.PressKey(Enum.Parse<KeyCode>(rest.Trim()));
                         Engine.Step();
@@ -159,6 +163,14 @@ namespace Host
             if (joystick == null) throw new InvalidOperationException("no joystick on screen");
             if (x == 0f && z == 0f) joystick.OnPointerUp(null);
             else joystick.OnDrag(new PointerEventData { pressPosition = Vector2.zero, position = new Vector2(x, z) * joystick.MovementRange });
+        }
+
+        /// <summary>"X Y": puts the finger at that place of the screen, in pixels.</summary>
+        public void Pointer(string command)
+        {
+            string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length != 2) throw new ArgumentException("pointer needs X Y");
+            Input.mousePosition = new Vector3(float.Parse(words[0], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture), 0f);
         }
 
         /// <summary>The active menus, then every active text on screen.</summary>

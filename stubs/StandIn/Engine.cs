@@ -63,6 +63,7 @@ namespace StandIn
             scenes.Clear();
             keysDown.Clear();
             keysNext.Clear();
+            Input.mousePosition = Vector3.zero;
             pendingScene = activeScene = -1;
             FrameCount = 0;
             QuitRequested = false;

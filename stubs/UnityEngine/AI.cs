@@ -1,5 +1,7 @@
 // Stand-in for Unity's NavMeshAgent: it walks its object straight toward the destination on the
-// ground plane at its speed each frame, facing where it goes. There is no navigation mesh.
+// ground plane at its speed each frame, facing where it goes. There is no navigation mesh: the walkable
+// ground is what no solid collider without a rigidbody covers, and at such an edge the agent slides
+// along it or waits.
 using StandIn;
 
 namespace UnityEngine.AI
@@ -36,7 +38,11 @@ namespace UnityEngine.AI
                 return;
             }
             float step = speed * Time.deltaTime;
-            transform.position = position + offset.normalized * (step < distance ? step : distance);
+            Vector3 full = offset.normalized * (step < distance ? step : distance), move = full;
+            if (Physics.InsideStatic(position + move)) move = new Vector3(full.x, 0f, 0f);
+            if (Physics.InsideStatic(position + move)) move = new Vector3(0f, 0f, full.z);
+            if (Physics.InsideStatic(position + move)) move = Vector3.zero;
+            transform.position = position + move;
             transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(offset.x, offset.z) * Mathf.Rad2Deg, 0f);
         }
     }

@@ -98,7 +98,11 @@ namespace UnityEngine
 
         internal bool Movable => !isKinematic && (constraints & RigidbodyConstraints.FreezePosition) != RigidbodyConstraints.FreezePosition;
 
-        public void MovePosition(Vector3 position)
+        /// <summary>Moves the body whatever its constraints: they bind only the simulation.</summary>
+        public void MovePosition(Vector3 position) => transform.position = position;
+
+        /// <summary>The simulation's own move, which the freeze constraints bind.</summary>
+        internal void Simulate(Vector3 position)
         {
             Vector3 p = transform.position;
             if ((constraints & RigidbodyConstraints.FreezePositionX) == 0) p.x = position.x;
@@ -131,6 +135,7 @@ namespace UnityEngine
         internal static readonly List<Collider> colliders = new List<Collider>();
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        static readonly List<Shape> statics = new List<Shape>();
 
         /// <summary>A collider's shape on the ground plane, read once per step.</summary>
         struct Shape
@@ -192,11 +197,20 @@ namespace UnityEngine
             return false;
         }
 
+        /// <summary>Whether a point lies inside a solid collider that has no rigidbody (as of the last step), which nothing moves.</summary>
+        internal static bool InsideStatic(Vector3 point)
+        {
+            foreach (Shape s in statics)
+                if (Penetration(s, Flat(point), 0f, out _) > 0f) return true;
+            return false;
+        }
+
         internal static void Reset()
         {
             colliders.Clear();
             ignored.Clear();
             contacts.Clear();
+            statics.Clear();
         }
 
         /// <summary>One fixed step: move, push apart, send the contact messages.</summary>
@@ -205,12 +219,14 @@ namespace UnityEngine
             var shapes = new List<Shape>();
             foreach (Collider c in colliders)
                 if (c.Live) shapes.Add(Shape.Of(c));
+            statics.Clear();
+            statics.AddRange(shapes.FindAll(s => s.body == null && !s.collider.isTrigger));
 
             foreach (Shape s in shapes)
             {
                 Rigidbody rb = s.body;
                 if (rb != null && rb.Movable && rb.velocity != Vector3.zero && rb.gameObject == s.collider.gameObject)
-                    rb.MovePosition(rb.transform.position + rb.velocity * Time.fixedDeltaTime);
+                    rb.Simulate(rb.transform.position + rb.velocity * Time.fixedDeltaTime);
             }
 
             var now = new HashSet<(Collider, Collider)>();

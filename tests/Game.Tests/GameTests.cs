@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Bots_bite_by_facing_and_a_killed_bot_gives_experience_and_remains()
+        public void Bots_bite_by_facing_and_a_killed_bot_gives_experience_and_remains_and_bots_stay_on_the_field()
         {
             using var play = new Play();
             play.StartRound();
@@ -101,6 +101,11 @@ namespace Game.Tests
             play.Do("wait 1.1");
             Assert.Contains(FoodManager.Link.GetMonsterRemainsFood(), f => f.activeSelf);
             Assert.Equal(1, Hero.AchievementData.GetProgress(Achievement.eType.Exterminator));
+
+            play.Restart(3);
+            play.StartRound();
+            play.Do("wait 10");
+            Assert.All(Active<Enemy>(), b => Assert.True(Mathf.Abs(b.transform.position.x) <= 47.5f && Mathf.Abs(b.transform.position.z) <= 47.5f, b.transform.position.ToString()));
         }
 
         [Fact]
@@ -198,7 +203,16 @@ namespace Game.Tests
             using var play = new Play();
             play.StartRound();
             QuietBots();
-            Near(Active<TrapWorm>().First(), 2.4f);
+            TrapWorm worm = Active<TrapWorm>().First();
+            Enemy bot = Active<Enemy>().First();
+            bot.transform.position = worm.transform.position + new Vector3(2.4f, 0f, 0f);
+            play.Do("wait 0.1");
+            Assert.Equal(TrapWorm.eWormStatus.Hypnosis, worm.WormStatus);
+            play.Do("wait 3");
+            Assert.Equal(TrapWorm.eWormStatus.Ready, worm.WormStatus);
+            Assert.True(Vector3.Distance(worm.transform.position, bot.transform.position) > 5f);
+
+            Near(worm, 2.4f);
             play.Do("wait 0.1");
             Assert.Equal(FreezeStatus.StatusType.Freezed, Hero.MonsterFreeze);
             Assert.Contains("DeathText: 蠕虫杀死了你！", play.Do("wait 4", "show"));
@@ -251,6 +265,11 @@ namespace Game.Tests
                 Assert.Contains("Text: " + RoundTasksManager.Link.GetDescription(task), shown);
             Assert.Contains("showInteractionAD(1, 暂停界面)", play.Log);
 
+            ActualTask first = RoundTasksManager.Link.ActualTasks[0];
+            RoundTasksManager.Link.SetTaskStep(first.TaskID, first.MaxValue);
+            shown = play.Do("wait 0.1", "show");
+            Assert.Contains("Name: 完成", shown);
+            Assert.Contains("Description: " + RoundTasksManager.Link.GetDescription(first), shown);
             foreach (ActualTask task in RoundTasksManager.Link.ActualTasks.ToArray())
                 RoundTasksManager.Link.SetTaskStep(task.TaskID, task.MaxValue);
             Hero.TakeDamage(10000f, Active<Enemy>().First());

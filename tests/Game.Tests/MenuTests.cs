@@ -23,6 +23,8 @@ namespace Game.Tests
             Assert.Contains("showBannerAD(TOP)", play.Log);
             Assert.Equal("MenuPlayerPlace", Me.transform.parent.name);
             Assert.Equal("Organic_Type1_Body_0", Me.Skin.Body.sharedMesh.name);
+            play.Do("wait 0.1");
+            Assert.NotEqual(Vector3.one, GameObject.Find("PlayButton").transform.localScale);
         }
 
         [Fact]
@@ -86,7 +88,10 @@ namespace Game.Tests
             play.Do("tap MI_MenuOpenChest.ClickOnButtonRewardMoreChest", "tap MI_MenuOpenChest.TapToChest", "wait 2.5");
             Assert.Equal(2, Me.AchievementData.GetProgress(Achievement.eType.Treasure_hunter));
             Assert.Contains("Text: Store", play.Do("show"));
-            Assert.Contains("menu: MI_MenuStore", play.Do("tap MI_MenuOpenChest.ClickOnButtonBackToStore", "show"));
+            string store = play.Do("tap MI_MenuOpenChest.ClickOnButtonBackToStore", "show");
+            Assert.Contains("menu: MI_MenuStore", store);
+            Assert.Contains("Cost: ", store);
+            Assert.DoesNotContain("Exception", play.Do("tap Drum_ForeLimbs_1.TryOnElement"));
 
             play.Do("tap MI_MenuStore.BackToMenu", "tap MI_MenuMain.ClickOnDailyReward");
             Assert.DoesNotContain("menu: MI_MenuOpenChest", play.Do("show"));
@@ -113,6 +118,10 @@ namespace Game.Tests
             Assert.Contains("txtBuyButton: BUY", shown);
             Assert.Contains("HealthImpact: +5", shown);
             Assert.Equal(0, Me.Skin.GetBodyIndex().SkinIndex);
+
+            float turned = Me.bodyTransform.eulerAngles.y - 200f / Screen.width * 300f;
+            play.Do("pointer 400 300", "tap MI_StoreRotatePlayer.OnClickDownToPanel", "pointer 600 300", "wait 0.1", "tap MI_StoreRotatePlayer.OnClickUpToPanel");
+            Assert.Equal((turned + 360f) % 360f, Me.bodyTransform.eulerAngles.y, 2);
         }
 
         [Fact]
@@ -189,7 +198,7 @@ namespace Game.Tests
         public void In_app_purchase_grants_nothing_unpaid_and_the_set_when_paid()
         {
             using var play = new Play();
-            play.Do(OpenStore);
+            play.Do("tap MI_MenuMain.Hide", "tap MI_MenuStore.Show");
             string log = play.Do("tap MI_MenuStore.ShowSubMenu 1", "tap MI_SubMenuInAppPurchase.BuySkinSet 0");
             Assert.Contains("Billing: pur_skinset1 unpaid", log);
             Assert.False(Me.Skin.IsElementBought(MonsterSkin.eSkinElement.Body, MonsterSkin.eSkinCategory.Mechanic, MonsterSkin.eSkinType.Type1, 2));
