@@ -126,14 +126,17 @@ namespace Host
             Path(buttons.transform, "SettingsPanel/NoAdsBut");
             Label("Label", Path(buttons.transform, "SettingsPanel").transform, "Settings");
             Path(buttons.transform, "SettingsPanel").SetActive(false);
+            Label("Label", Path(buttons.transform, "ContactsPanel").transform, "Contacts");
+            Path(buttons.transform, "ContactsPanel").SetActive(false);
+            // A panel's hide comes before the other's show when both are asked in one frame.
             main.animatorButtonsPanel = buttons.Animate(Controller(
                     State("Idle", loop: true),
                     State("Settings_Show").Shows("SettingsPanel"),
                     State("Settings_Hide", next: "Idle").Shows("SettingsPanel", false),
-                    State("Contacts_Show"),
-                    State("Contacts_Hide", next: "Idle"))
-                .On("Settings_Show", "Settings_Show").On("Settings_Hide", "Settings_Hide")
-                .On("Contacts_Show", "Contacts_Show").On("Contacts_Hide", "Contacts_Hide"));
+                    State("Contacts_Show").Shows("ContactsPanel"),
+                    State("Contacts_Hide", next: "Idle").Shows("ContactsPanel", false))
+                .On("Settings_Hide", "Settings_Hide").On("Contacts_Hide", "Contacts_Hide")
+                .On("Settings_Show", "Settings_Show").On("Contacts_Show", "Contacts_Show"));
             return main;
         }
 

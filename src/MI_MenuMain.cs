@@ -259,6 +259,18 @@ public class MI_MenuMain : MonoBehaviour, IMenu
     public void ClickOnContactsButton()
     {
         Debug.Log("ClickOnContactsButton=========>");
+        if (animatorButtonsPanel.GetCurrentAnimatorStateInfo(0).IsName("Contacts_Show"))
+        {
+            animatorButtonsPanel.SetTrigger("Contacts_Hide");
+            return;
+        }
+
+        animatorButtonsPanel.SetTrigger("Contacts_Show");
+
+        if (animatorButtonsPanel.GetCurrentAnimatorStateInfo(0).IsName("Settings_Show"))
+        {
+            animatorButtonsPanel.SetTrigger("Settings_Hide");
+        }
     }
 
     public void ChangedNickName()

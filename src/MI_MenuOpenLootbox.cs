@@ -380,6 +380,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 		if(isAutoOpen)
         {
 			OnPrizeCardStartHide();
+			isLootboxShowedCard = false;
         }
     }
 

@@ -106,6 +106,13 @@ public class StoreDrumScrolling : MonoBehaviour
         if (DrumInteface.GetActualSelectElement() == 0 && _DrumOffset < 0
             || DrumInteface.GetActualSelectElement() == DrumInteface.MaximumDrumElement - 1 && _DrumOffset > 0)
         {
+            // A refused one-step scroll ends that step, as a step carried out does.
+            if (IsScrollToOneStep == true)
+            {
+                IsScrollToOneStep = false;
+                _DrumOffset = 0;
+                _DrumPosition = 0;
+            }
             if (IsScrolledDown() || IsScrolledTop())
             {
                 ResetAllAnimation();

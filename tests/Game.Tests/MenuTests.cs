@@ -59,11 +59,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Settings_button_opens_and_closes_the_settings_panel()
+        public void Settings_and_contacts_buttons_open_and_close_their_panels_one_at_a_time()
         {
             using var play = new Play();
             Assert.Contains("Label: Settings", play.Do("tap MI_MenuMain.ClickOnSettingsButton", "wait 0.1", "show"));
             Assert.DoesNotContain("Label: Settings", play.Do("tap MI_MenuMain.ClickOnSettingsButton", "wait 0.1", "show"));
+            Assert.Contains("Label: Contacts", play.Do("tap MI_MenuMain.ClickOnContactsButton", "wait 0.1", "show"));
+            Assert.DoesNotContain("Label: Contacts", play.Do("tap MI_MenuMain.ClickOnContactsButton", "wait 1.1", "show"));
+            string shown = play.Do("tap MI_MenuMain.ClickOnSettingsButton", "wait 0.1", "tap MI_MenuMain.ClickOnContactsButton", "wait 0.1", "show");
+            Assert.Contains("Label: Contacts", shown);
+            Assert.DoesNotContain("Label: Settings", shown);
         }
 
         [Fact]
@@ -113,7 +118,8 @@ namespace Game.Tests
         {
             using var play = new Play();
             play.Do(OpenStore);
-            string shown = play.Do("tap MI_MenuStore.ShowSkinPanelTab 1", "tap Drum_Body_1.ScrollOnOneStep false", "wait 0.5", "tap Drum_Body_1.TryOnElement", "show");
+            string shown = play.Do("tap MI_MenuStore.ShowSkinPanelTab 1", "tap Drum_Body_1.ScrollOnOneStep true", "wait 0.5",
+                "tap Drum_Body_1.ScrollOnOneStep false", "wait 0.5", "tap Drum_Body_1.TryOnElement", "show");
             Assert.Equal("Organic_Type1_Body_1", Me.Skin.Body.sharedMesh.name);
             Assert.Contains("txtBuyButton: BUY", shown);
             Assert.Contains("HealthImpact: +5", shown);
@@ -231,7 +237,10 @@ namespace Game.Tests
             play.Do("tap MI_MenuAchievements.ClickOnLootboxButton 1", "tap MI_MenuOpenLootbox.ClickOnOpenAllLootboxes", "tap MI_LooboxInfoDialog.OnClickAcceptOffer", "wait 20");
             Assert.Equal(0, Me.LootboxData.GetCountLootBox(LootboxManager.eType.Type2));
             Assert.Contains("All your loot boxes are empty", play.Do("show"));
-            Assert.True(Me.PlayerData.GetPlayerDNA() > 0);
+            int dna = Me.PlayerData.GetPlayerDNA(), points = Me.PlayerData.GetPlayerLVLPoints();
+            Assert.True(dna > 0);
+            play.Do("tap MI_MenuOpenLootbox.ClickOnOpenLootbox", "wait 2.5");
+            Assert.Equal((dna, points), (Me.PlayerData.GetPlayerDNA(), Me.PlayerData.GetPlayerLVLPoints()));
         }
 
         [Fact]
