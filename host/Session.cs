@@ -79,6 +79,14 @@ namespace Host
                         Pointer(rest);
                         Engine.Step();
                         break;
+                    case "add":
+                        Add(rest);
+                        Engine.Step();
+                        break;
+                    case "set":
+                        Set(rest);
+                        Engine.Step();
+                        break;
                     case "key":
                         Engine.PressKey(Enum.Parse<KeyCode>(rest.Trim()));
                         Engine.Step();
@@ -165,6 +173,41 @@ namespace Host
             else joystick.OnDrag(new PointerEventData { pressPosition = Vector2.zero, position = new Vector2(x, z) * joystick.MovementRange });
         }
 
+        static readonly Type[] Controls = { typeof(Slider), typeof(UnityEngine.UI.Text), typeof(TMPro.TextMeshProUGUI), typeof(Image), typeof(Button) };
+
+        /// <summary>
+        /// "Type [Name]": the editor's drop of a game script onto a new object of the current scene;
+        /// each of its empty public UI controls and texts gets one on a child named after the field.
+        /// </summary>
+        public void Add(string command)
+        {
+            string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) throw new ArgumentException("add what?");
+            Type type = typeof(Player).Assembly.GetTypes().FirstOrDefault(t => (t.Name == words[0] || t.FullName == words[0]) && typeof(MonoBehaviour).IsAssignableFrom(t));
+            if (type == null) throw new ArgumentException("no game script named " + words[0]);
+            var go = new GameObject(words.Length > 1 ? words[1] : type.Name, typeof(RectTransform));
+            Component script = go.AddComponent(type);
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (Array.IndexOf(Controls, f.FieldType) >= 0 && f.GetValue(script) == null)
+                    f.SetValue(script, Build.Ui(f.Name, go.transform).AddComponent(f.FieldType));
+        }
+
+        /// <summary>"Target.member value": the inspector; Target is found as tap finds it.</summary>
+        public void Set(string command)
+        {
+            string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            int dot = words[0].LastIndexOf('.');
+            if (dot < 0 || words.Length < 2) throw new ArgumentException("set needs Target.member value");
+            string member = words[0].Substring(dot + 1);
+            Component component = Resolve(words[0].Substring(0, dot), c => c.GetType().GetMember(member).Length > 0);
+            FieldInfo field = component.GetType().GetField(member);
+            PropertyInfo property = component.GetType().GetProperty(member);
+            if (field == null && property?.CanWrite != true) throw new ArgumentException(component.GetType().Name + " has no member " + member);
+            object value = Parse(field?.FieldType ?? property.PropertyType, words[1]);
+            if (field != null) field.SetValue(component, value);
+            else property.SetValue(component, value);
+        }
+
         /// <summary>"X Y": puts the finger at that place of the screen, in pixels.</summary>
         public void Pointer(string command)
         {
@@ -228,17 +271,16 @@ namespace Host
             string[] words = parameters.Length == 0 ? new string[0] : args.Split(' ', parameters.Length, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length != parameters.Length) throw new ArgumentException("expected " + parameters.Length + " argument(s)");
             var values = new object[parameters.Length];
-            for (int i = 0; i < parameters.Length; i++)
-            {
-                Type t = parameters[i].ParameterType;
-                values[i] = t == typeof(string) ? words[i]
-                    : t == typeof(bool) ? bool.Parse(words[i])
-                    : t == typeof(float) ? (object)float.Parse(words[i], CultureInfo.InvariantCulture)
-                    : t == typeof(int) ? (object)int.Parse(words[i], CultureInfo.InvariantCulture)
-                    : t.IsEnum ? Enum.Parse(t, words[i])
-                    : throw new ArgumentException("cannot pass a " + t.Name);
-            }
+            for (int i = 0; i < parameters.Length; i++) values[i] = Parse(parameters[i].ParameterType, words[i]);
             return values;
         }
+
+        static object Parse(Type t, string word)
+            => t == typeof(string) ? word
+                : t == typeof(bool) ? bool.Parse(word)
+                : t == typeof(float) ? (object)float.Parse(word, CultureInfo.InvariantCulture)
+                : t == typeof(int) ? (object)int.Parse(word, CultureInfo.InvariantCulture)
+                : t.IsEnum ? Enum.Parse(t, word)
+                : throw new ArgumentException("cannot pass a " + t.Name);
     }
 }

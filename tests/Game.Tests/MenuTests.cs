@@ -8,7 +8,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 1 to 21: the "Menu" scene, driven through the host's commands.</summary>
+    /// <summary>Jobs 1 to 21 and the makers' tools (36): the "Menu" scene, driven through the host's commands.</summary>
     public class MenuTests
     {
         static readonly string[] OpenStore = { "tap MI_MenuMain.Hide", "tap MI_MenuStore.Show", "tap MI_MenuStore.ShowSkinPanelTab 0" };
@@ -288,6 +288,18 @@ namespace Game.Tests
             Assert.Contains("Name: 祝贺", play.Do("wait 0.1", "show"));
             Me.LootboxData.Give(LootboxManager.eType.Type1);
             Assert.Contains("Text: 你获得了一个战利品箱", play.Do("wait 0.1", "show"));
+        }
+
+        [Fact]
+        public void Makers_achievement_tool_placed_and_set_by_hand_gives_the_levels_reached()
+        {
+            using var play = new Play();
+            string log = play.Do("add AchievTest", "set AchievTest.AchievType Devourer", "set AchievTest.Progress 500",
+                "set AchievTest.Nope 1", "set AchievTest.Progress x", "tap AchievTest.GiveAchiev");
+            Assert.Equal(2, log.Split('\n').Count(l => l.StartsWith("error: ")));
+            Assert.Equal(500, Me.AchievementData.GetProgress(Achievement.eType.Devourer));
+            Assert.Equal("1,1", PlayerPrefs.GetString("Achiev_Status_Devourer"));
+            Assert.Contains("Name: 吞食者", play.Do("wait 0.1", "show"));
         }
     }
 }
