@@ -198,12 +198,21 @@ public class AchievementsDelivery : MonoBehaviour
     {
         if(GameManager.Link == null)
         {
+            _RamblerOldPositionSet = false;
             return;
         }
 
         if(GameManager.Link.GetGameStatus() != GameManager.eGameStatus.Game)
         {
+            _RamblerOldPositionSet = false;
             return;
+        }
+
+        // The first frame of play starts from where the player stands.
+        if(!_RamblerOldPositionSet)
+        {
+            _RamblerOldPosition = _player.bodyTransform.position;
+            _RamblerOldPositionSet = true;
         }
 
         // Distance is summed into PlayerPrefs every frame during play, so it carries across
@@ -219,6 +228,7 @@ public class AchievementsDelivery : MonoBehaviour
     }
 
     private Vector3 _RamblerOldPosition = Vector3.zero;
+    private bool _RamblerOldPositionSet = false;
 
     private void Achiev_TreasureHunter()
     {

@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Joystick_moves_the_monster_and_the_camera_follows()
+        public void Joystick_moves_the_monster_the_camera_follows_and_the_walk_counts_from_the_spawn()
         {
             using var play = new Play();
             play.StartRound();
@@ -45,6 +45,13 @@ namespace Game.Tests
             Assert.InRange(Hero.transform.position.x, 2f, 3.5f);
             Assert.Equal(Hero.transform.position.x, Camera.main.transform.position.x, 3);
             Assert.Equal(90f, Hero.transform.eulerAngles.y, 0);
+
+            // The next round's walk starts where its player stands, not where the last one stopped.
+            play.Do("tap GI_MenuEndGame.OnClickBackToMenu");
+            float walked = PlayerPrefs.GetFloat("TraveledDist");
+            play.StartRound();
+            play.Do("wait 0.1");
+            Assert.Equal(walked, PlayerPrefs.GetFloat("TraveledDist"), 2);
         }
 
         [Fact]
