@@ -142,8 +142,8 @@ public static class Helper
     }
     
     /// <summary>
-    /// Parses with the current culture, so a comma decimal separator may be expected on some
-    /// devices; returns false at the first failure.
+    /// Parses with the invariant culture, so the data's period decimals read the same on every
+    /// device; returns false at the first failure.
     /// </summary>
     public static bool ConvertStringArrayToFloatArray(string [] input, out float[] output)
     {
@@ -155,7 +155,7 @@ public static class Helper
             {
                 float value = Single.MinValue;
                 
-                if (Single.TryParse(input[i], out value))
+                if (Single.TryParse(input[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
                 {
                     output[i] = value;
                 }
@@ -287,7 +287,7 @@ public static class Helper
         public static int GetRNDIndex(List<TableValue> vers)
         {
             // Range(0f,1f) can return 1; if no entry is strictly greater, the loop falls through
-            // to index 0.
+            // to the last index, whose value is 1.
             double d = UnityEngine.Random.Range(0f, 1f);
 
 
@@ -300,7 +300,7 @@ public static class Helper
             }
 
 
-            return 0;
+            return vers.Count - 1;
         }
 
         private static double Sum(List<TableValue> vers)

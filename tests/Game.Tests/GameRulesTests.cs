@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Game;
 using UnityEngine;
@@ -193,6 +194,23 @@ namespace Game.Tests
             foreach (var beetle in group) beetle.OnDeath();
             play.Do("wait 0.1");
             Assert.All(group, beetle => Assert.True(beetle.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void Remote_float_lists_read_period_decimals_on_a_comma_decimal_device()
+        {
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+            CultureInfo device = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                Assert.Equal(new[] { 0.5f, 2f }, Helper.ReadDataFromStringToFloat("0.5,2"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = device;
+            }
         }
 
         [Fact]
