@@ -54,8 +54,8 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
 
         isHasWatchedAds = false;
 
-        // isCanOpenChest is never cleared here, so once granted (daily timer or ad) it stays true
-        // for later opens too.
+        // isCanOpenChest is cleared only when the chest is opened, so a chest granted (daily timer
+        // or ad) and not yet opened is kept for a later visit.
         if(DailyRewardController.Instance.CanRewardNow())
         {
             isCanOpenChest = true;
@@ -168,6 +168,7 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         txtInformationText.gameObject.SetActive(false);
         DelegatesManager.OnPlayerOpenedBonusChest.Invoke();
         isOpened = true;
+        isCanOpenChest = false;
     }
 
     private void GeneratePrize()

@@ -57,8 +57,8 @@ public class Perks
     }
 
     /// <summary>
-    /// Only one slot per level can be selected. Reselecting the same slot passes the check and
-    /// grants its award again.
+    /// Only one slot per level can be selected, and only once: reselecting the same slot is
+    /// refused like the other one.
     /// </summary>
     public void SelectPerk(int perkLevel, int perkSlot)
     {
@@ -69,7 +69,7 @@ public class Perks
 
         for (int i = 0; i < 2; i++)
         {
-            if(i != perkSlot && SelectedPerks[perkLevel, i] == 2)
+            if(SelectedPerks[perkLevel, i] == 2)
             {
                 return;
             }

@@ -125,6 +125,9 @@ namespace Game.Tests
         public void Perks_open_with_the_rank_and_only_one_per_rank_is_chosen()
         {
             using var play = new Play();
+            Me.Perks.SelectPerk(0, 0);
+            Me.Perks.SelectPerk(0, 0);
+            Assert.Equal(1000, Me.PlayerData.GetPlayerDNA());
             Me.Perks.SelectPerk(2, 0);
             Assert.Equal(1f, Me.Perks.GetExpBoostMultiplier());
             Me.Ranks.SetRank(2);
