@@ -163,7 +163,7 @@ public class AchievementsManager : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(" Load Translations.txt error: " + www.error);
-            yield return null;
+            yield break;
         }
         if (!string.IsNullOrEmpty(www.text))
         {

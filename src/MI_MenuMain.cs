@@ -118,17 +118,20 @@ public class MI_MenuMain : MonoBehaviour, IMenu
 
 
         imgRanksMenu.sprite = RanksAndPerksManager.Link.sprRanksBack.Available;
-        // The ranks button is highlighted at rank 0 when SelectedPerks[0,0] is 1, or at any rank
-        // when some row has both columns set to 1.
-        if ((MI_Menu.Link.player.Ranks.GetRank() == 0) && (MI_Menu.Link.player.Perks.SelectedPerks[0,0] == 1))
+        if (MI_Menu.Link.player != null)
         {
-            imgRanksMenu.sprite = RanksAndPerksManager.Link.sprRanksBack.Active;
-        }
-        for (int i = 0; i < MI_Menu.Link.player.Perks.SelectedPerks.GetLength(0); i++)
-        {
-            if ((MI_Menu.Link.player.Perks.SelectedPerks[i, 0] == 1) && (MI_Menu.Link.player.Perks.SelectedPerks[i, 1] == 1))
+            // The ranks button is highlighted at rank 0 when SelectedPerks[0,0] is 1, or at any rank
+            // when some row has both columns set to 1.
+            if ((MI_Menu.Link.player.Ranks.GetRank() == 0) && (MI_Menu.Link.player.Perks.SelectedPerks[0,0] == 1))
             {
                 imgRanksMenu.sprite = RanksAndPerksManager.Link.sprRanksBack.Active;
+            }
+            for (int i = 0; i < MI_Menu.Link.player.Perks.SelectedPerks.GetLength(0); i++)
+            {
+                if ((MI_Menu.Link.player.Perks.SelectedPerks[i, 0] == 1) && (MI_Menu.Link.player.Perks.SelectedPerks[i, 1] == 1))
+                {
+                    imgRanksMenu.sprite = RanksAndPerksManager.Link.sprRanksBack.Active;
+                }
             }
         }
 

@@ -195,6 +195,12 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 			objActionObject.gameObject.SetActive(true);
 			AnimatorActionObject.AnimationMoveLootbox();
 		}
+		else
+		{
+			// With no box of this type left, auto mode ends at once.
+			AnimatorActionObject.animator.speed = 1f;
+			isAutoOpen = false;
+		}
 	}
 
 	public void HideLootbox()

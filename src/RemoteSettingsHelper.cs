@@ -21,10 +21,15 @@ public class RemoteSettingsHelper : MonoBehaviour{
 	{
 		RemoteSettings.ForceUpdate ();
 
-		// Subscribes before reading, so later updates refresh the cached value; it is never
-		// unsubscribed.
+		// Subscribes before reading, so later updates refresh the cached value until OnDestroy
+		// unsubscribes.
 		RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler (GetValuesFromRS);
 		GetValuesFromRS ();
+	}
+
+	void OnDestroy()
+	{
+		RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler (GetValuesFromRS);
 	}
 
 	void GetValuesFromRS()

@@ -37,6 +37,11 @@ public class RemoteSettingsMonster : MonoBehaviour
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
     void HandleRemoteUpdate()
     {
         FillSkinParam("SkinParam_BodyDamage", MonsterSkin.eSkinElement.Body);
@@ -163,7 +168,7 @@ public class RemoteSettingsMonster : MonoBehaviour
                 iType++;
                 iIndex = 0;
             }
-            if (iType == GameConstants.FORM_COUNT_ELEMENTS_IN_TYPE)
+            if (iType == GameConstants.FORM_COUNT_TYPES_IN_CATEGORY)
             {
                 iCategory++;
                 iType = 0;

@@ -70,6 +70,7 @@ public class StoreDrumScrolling : MonoBehaviour
 
     void OnDisable()
     {
+        IsScrollToOneStep = false;
         _DrumOffset = 0;
         _CursorStartPosition = Vector2.zero;
         _DrumPosition = 0;

@@ -14,10 +14,19 @@ using System.Text.RegularExpressions;
 /// </summary>
 public class ZZGetAllObjInLevels : MonoBehaviour
 {
+    public static ZZGetAllObjInLevels Link { get; private set; }
+
     // Start is called before the first frame update
     void Start()
     {
         Debug.Log ("GetAllObjInLevels  " + gameObject.name);
+        // The copy that a reload of the first scene brings leaves the scan to the one running.
+        if (Link)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Link = this;
         // Survives scene loads only when an object named GetAllObjInLevels exists. Otherwise the
         // first LoadScene destroys it, and the coroutine stops after one level.
         if(GameObject.Find( "GetAllObjInLevels"))

@@ -110,7 +110,8 @@ public class ZZTool : MonoBehaviour
             return ;
         }
         string path = Application.persistentDataPath + "/save.txt";
-        File.AppendAllText(path, str + "#\n", System.Text.Encoding.UTF8);
+        if (!File.Exists(path) || !File.ReadAllText(path, System.Text.Encoding.UTF8).Contains(str))
+            File.AppendAllText(path, str + "#\n", System.Text.Encoding.UTF8);
         
         
         string value = "";
