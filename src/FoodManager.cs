@@ -58,7 +58,7 @@ public class FoodManager : MonoBehaviour {
         Transform container = GameObject.FindGameObjectWithTag("FoodContainer").transform;
         for (int i = 0; i < _countFood; i++) {
             // New objects are placed off the field at x = -100 until Spawn positions them.
-            GameObject objFood = Instantiate(FoodPrefab, new Vector3(-100, 0f, 0), new Quaternion(0, 0, 0, 0));
+            GameObject objFood = Instantiate(FoodPrefab, new Vector3(-100, 0f, 0), Quaternion.identity);
             objFood.transform.SetParent(container);
             poolFood.Add(objFood.GetComponent<Food>());
         }
@@ -69,7 +69,7 @@ public class FoodManager : MonoBehaviour {
         // Pool size is the per-cemetery amount times the number of cemetery traps. For example, 10
         // × 3 = 30 objects.
         for (int i = 0; i < _countCemeteryFood * TrapsManager.Link.PoolDebuffDamage.Count; i++) {
-            GameObject objFood = Instantiate(FoodPrefab, new Vector3(-100, 0f, 0), new Quaternion(0, 0, 0, 0));
+            GameObject objFood = Instantiate(FoodPrefab, new Vector3(-100, 0f, 0), Quaternion.identity);
             objFood.transform.SetParent(container);
             Food food = objFood.GetComponent<Food>();
             food.FoodType = fType.Cemetery;

@@ -87,8 +87,7 @@ namespace SporeAI
                 }
             }
 
-            // Runs even on an empty scan, but UpdateAllReceivedObjectList does nothing when the
-            // scan is empty, so objects stay remembered until a non-empty scan comes in.
+            // Runs even on an empty scan, so everything remembered then counts as having left.
             UpdateAllReceivedObjectList(detectedObjects);
         }
 
@@ -134,7 +133,7 @@ namespace SporeAI
         /// </summary>
         public void UpdateAllReceivedObjectList(List<DetectedObject> detectedObjects)
         {
-            if (AllReceivedObjects.Count > 0 && detectedObjects.Count > 0)
+            if (AllReceivedObjects.Count > 0)
             {
                 // Iterates over a copy because entries are removed inside the loop.
                 foreach (var detectedInGeneral in AllReceivedObjects.ToArray())

@@ -91,9 +91,11 @@ namespace SporeAI
                 return;
             }
 
-            // Rotates the current destination by a random 45 to 89 degrees, since the integer
-            // Random.Range excludes 90.
-            _newDestination = (Vector3)Helper.RotateDirectionVector(new Vector2(_destination.x, _destination.z), UnityEngine.Random.Range(45,90));
+            // Rotates the way from the bot to its current destination by a random 45 to 89 degrees,
+            // since the integer Random.Range excludes 90, on the ground plane (x, z).
+            Vector3 position = _handler.Controller.GetTransform().position;
+            Vector2 turned = Helper.RotateDirectionVector(new Vector2(_destination.x - position.x, _destination.z - position.z), UnityEngine.Random.Range(45,90));
+            _newDestination = position + new Vector3(turned.x, 0f, turned.y);
             _MoveToChangedDirectionTimer = TimeForMoveToChangedDirection;
         }
 

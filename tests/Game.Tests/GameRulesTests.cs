@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Game;
@@ -169,6 +170,24 @@ namespace Game.Tests
             Assert.Contains(false, answers);
             bot.Health = bot.GetMaxHealth() * 0.2f;
             Assert.DoesNotContain(true, Enumerable.Range(0, 40).Select(_ => bot.IsBotVisitOnCemetery()));
+        }
+
+        [Fact]
+        public void Bots_forget_what_left_their_area_and_turn_aside_at_a_border_while_fleeing()
+        {
+            using var play = new Play();
+            play.StartRound();
+            var areas = StillBot().GetComponent<SporeAI.Handler>().DetectionAreaHandler;
+            areas.ReceiveDetectedObjects(new List<DetectedObject> { new DetectedObject { gameObject = FoodManager.Link.GetStandartFood().First(f => f.activeSelf) } });
+            areas.ReceiveDetectedObjects(new List<DetectedObject>());
+            Assert.Empty(areas.DetectedFoodInArea.FoodInArea);
+
+            Enemy bot = Active<Enemy>().Last();
+            bot.transform.position = new Vector3(42f, 0f, 0f);
+            Hero.transform.position = new Vector3(36f, 0f, 0f);
+            SporeAI.Delegates.ChangeBotBehaviour(bot, SporeAI.Handler.BehaviourType.RunAway, Hero);
+            play.Do("wait 2");
+            Assert.True(Mathf.Abs(bot.transform.position.z) > 2f);
         }
 
         [Fact]
