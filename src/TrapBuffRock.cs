@@ -124,8 +124,13 @@ public class TrapBuffRock : WorldObjectSpawner, ITrap, IGoalObject
         {
             DeActivateRock();
         }
+        else
+        {
+            // Any other object leaves the rock unused.
+            return;
+        }
 
-        // Reached for any tag, with monster still null for sliders and other objects.
+        // Reached when the rock was used, with monster still null for sliders.
         DelegatesManager.OnMonsterTakeBuffRock(monster);
         SporeAI.Delegates.OnGoalWasDestroyed.Invoke(this, null);
     }

@@ -99,9 +99,15 @@ namespace Game.Tests
             play.StartRound();
             DelegatesManager.OnEnemyFreeze();
             TrapBuffRock rock = Active<TrapBuffRock>().First();
+            int taken = 0;
+            DelegatesManager.OnMonsterTakeBuffRock += monster => taken++;
+            Active<Rigidbody>().First(body => body.gameObject.tag == "Decoration").transform.position = rock.transform.position + new Vector3(1.5f, 0f, 0f);
+            play.Do("wait 0.1");
+            Assert.Equal(0, taken);
             Near(rock, 1.9f);
             play.Do("wait 0.1");
             Assert.False(rock.isActive);
+            Assert.Equal(1, taken);
             Assert.Equal(1, Hero.AchievementData.GetProgress(Achievement.eType.Mason));
             Hero.Buffs.DeActivateAllBuffs();
 
