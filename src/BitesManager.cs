@@ -165,4 +165,9 @@ public class BitesManager : MonoBehaviour
         if (coefToBiteDamage == 0)
             coefToBiteDamage = 1;
     }
+
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= GetValuesFromRS;
+    }
 }

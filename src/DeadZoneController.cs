@@ -59,6 +59,10 @@ public class DeadZoneController : MonoBehaviour, IDamageReason {
     void HandleRemoteSettings() {
     }
 
+    void OnDestroy() {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteSettings);
+    }
+
     void OnTriggerStay(Collider coll) {
         if (tag == "DeathZone") {
             if (coll.gameObject.tag == "Player" || coll.gameObject.tag == "Enemy") {

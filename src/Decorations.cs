@@ -60,6 +60,10 @@ public class Decorations : WorldObjectSpawner {
         }
     }
 
+    void OnDestroy() {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
     void HandleRemoteUpdate() {
         // Current values serve as defaults when the remote key is absent.
         CountNoCollisionObjects = RemoteSettings.GetInt("CountDecoration_NoCollision", CountNoCollisionObjects);

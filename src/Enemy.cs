@@ -70,6 +70,12 @@ public class Enemy : Monster, ISporeAIController
     {
         DelegatesManager.OnEnemyFreeze -= OnEnemyFreeze;
         DelegatesManager.OnMonsterUnFreezed -= OnEnemyUnfreezed;
+        // Buffs and ImproveParam are made in Start, which an enemy never shown has not run.
+        if (isLoaded)
+        {
+            Buffs.Destroy();
+            ImproveParam.Destroy();
+        }
     }
 
     /// <summary>

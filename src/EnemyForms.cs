@@ -49,6 +49,11 @@ public class EnemyForms : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
     private void HandleRemoteUpdate()
     {
         _LevelToCategory = RemoteSettings.GetInt("Enemy_LevelsToOneCategory", _LevelToCategory);

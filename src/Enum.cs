@@ -235,6 +235,14 @@ public class Buffs
         _monster = monster;
     }
 
+    /// <summary>
+    /// Must be called when the monster goes away, or the static event keeps this instance alive.
+    /// </summary>
+    public void Destroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(LoadRemoteSettings);
+    }
+
     private void LoadRemoteSettings()
     {
         BuffActiveDuration = RemoteSettings.GetFloat("BuffRock_BuffDuration", GameConstants.defaultReloadBuffDuration);

@@ -60,7 +60,8 @@ public class GI_Menu : MonoBehaviour
 			RoundTasksManager.Link.GiveNewTasks();
         }
         SceneManager.LoadScene("Menu");
-		RoundTasksManager.Link.IsCompletedAllTasks();
+		if(RoundTasksManager.Link != null)
+			RoundTasksManager.Link.IsCompletedAllTasks();
     }
 
     public void ClickOnAbilityButton()

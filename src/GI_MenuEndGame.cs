@@ -60,6 +60,7 @@ public class GI_MenuEndGame : MonoBehaviour, IMenu
 	{
 		DelegatesManager.OnMonsterDeath -= OnMonsterDeath;
 		DelegatesManager.OnNewGameStarted -= OnNewGameStarted;
+		RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler (HandleRemoteUpdate);
 	}
 
 	void Start ()

@@ -45,6 +45,14 @@ public class ImproveParams
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
     }
 
+    /// <summary>
+    /// Must be called when the monster goes away, or the static event keeps this instance alive.
+    /// </summary>
+    public void Destroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(HandleRemoteUpdate);
+    }
+
     private void HandleRemoteUpdate()
     {
         CountLevelsToIncreaseCostImproveParams = RemoteSettings.GetInt("Store_CountLvlToIncCostImproveParams", CountLevelsToIncreaseCostImproveParams);

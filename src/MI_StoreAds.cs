@@ -25,6 +25,11 @@ public class MI_StoreAds : MonoBehaviour
         RemoteSettings.Updated += HandleRemoteUpdate;
     }
 
+    private void OnDestroy()
+    {
+        RemoteSettings.Updated -= HandleRemoteUpdate;
+    }
+
     private void HandleRemoteUpdate()
     {
         _adsDisplayFreq = RemoteSettings.GetInt("Ads_PurchaseDisplayFreq", 3);

@@ -231,6 +231,8 @@ public class Player : Monster
     void OnDestroy()
     {
         PlayerBuffs.Destroy();
+        Buffs.Destroy();
+        ImproveParam.Destroy();
     }
 
     public void OnDeathFromWorm()

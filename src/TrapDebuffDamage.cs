@@ -39,6 +39,11 @@ public class TrapDebuffDamage : WorldObjectSpawner, ITrap
         FillIgnoreHitsTag();
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(LoadRemoteSettings);
+    }
+
     void LoadRemoteSettings()
     {
         _DamageAmount = RemoteSettings.GetFloat("DeBuff_TakedDamagePercent", _DamageAmount);
@@ -59,6 +64,7 @@ public class TrapDebuffDamage : WorldObjectSpawner, ITrap
                 {
                     // предотвратить критическую ошибку
                     MonstersInZone.Remove(monster);
+                    i--;
                     continue;
                 }
                 

@@ -43,9 +43,13 @@ public class TrapMonsterHeal : WorldObjectSpawner, ITrap, IGoalObject
 
 
         LoadRemoteSettings();
-        // Subscribed here and never removed, so the handler stays attached after this object is
-        // destroyed.
+        // Subscribed here and removed in OnDestroy.
         RemoteSettings.Updated += LoadRemoteSettings;
+    }
+
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= LoadRemoteSettings;
     }
 
     private void LoadRemoteSettings()
@@ -73,9 +77,10 @@ public class TrapMonsterHeal : WorldObjectSpawner, ITrap, IGoalObject
                 // Проверяем не вышел ли монстр из зоны действия. Если вышел - удаляем его из массива 
                 if (Vector3.Distance(monster.bodyTransform.position, _transform.position) > ColliderRadius.x + 2)
                 {
-                    // Removing while indexing forward shifts the next monster into slot i, so it
-                    // is skipped for this tick.
+                    // Removing while indexing forward shifts the next monster into slot i, so i
+                    // steps back to heal it this tick too.
                     MonstersInZone.Remove(monster);
+                    i--;
                     continue;
                 }
 

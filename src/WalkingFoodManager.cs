@@ -93,7 +93,7 @@ public class WalkingFoodManager : MonoBehaviour {
         }
 
         //И связываем всех беттлов в поезд, каждый ссылается на другого, тот на другого - так складывается поезд.
-        for (int g = 0; g < PoolAllBeetles.Count / CountBeetlesInGroup; g++) {
+        for (int g = 0; g * CountBeetlesInGroup < PoolAllBeetles.Count; g++) {
             this.RebuildBeetlesTrain(g);
         }
     }

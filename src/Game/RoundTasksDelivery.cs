@@ -8,6 +8,7 @@ namespace Game
         float timerOnCemetery;
         bool isPlayerOnCemetery;
         Vector3 _RamblerOldPosition = Vector3.zero;
+        bool _RamblerOldPositionSet = false;
 
         private void Task1(Monster attacker, Monster victim)
         {
@@ -213,15 +214,23 @@ namespace Game
         {
             if (GameManager.Link == null)
             {
+                _RamblerOldPositionSet = false;
                 return;
             }
             if (GameManager.Link.GetGameStatus() != GameManager.eGameStatus.Game)
             {
+                _RamblerOldPositionSet = false;
                 return;
             }
             if (!RoundTasksManager.Link.IsActualTask(RoundTasksManager.eTask.Task11))
             {
                 return;
+            }
+            // The first tracked frame starts from where the player stands.
+            if (!_RamblerOldPositionSet)
+            {
+                _RamblerOldPosition = _player.bodyTransform.position;
+                _RamblerOldPositionSet = true;
             }
             PlayerPrefs.SetFloat("TaskTraveledDist", PlayerPrefs.GetFloat("TaskTraveledDist") + Vector3.Distance(_RamblerOldPosition, _player.bodyTransform.position));
             var tempDist = 0;

@@ -46,9 +46,9 @@ namespace SporeAI
 
         private void SetPursuedObject(IBehaviourObject obj)
         {
-            // Re-setting the same target is a no-op, so the change event fires only on a real
-            // change.
-            if (IsAlreadyFollow(obj))
+            // Re-setting the same target, or clearing no target, is a no-op, so the change event
+            // fires only on a real change.
+            if (IsAlreadyFollow(obj) || (obj == null && _pursuedObject == null))
             {
                 return;
             }
