@@ -53,10 +53,10 @@ public class MonsterSkin
         // Each part renderer is found by child tag, so the monster prefab needs children tagged
         // Skin_Body, Skin_ForeLimbs, Skin_HindLimbs and Skin_Misc, or the matching PutOn method
         // has no renderer to assign.
-        Body = (SkinnedMeshRenderer) Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_Body");
-        ForeLimbs = (SkinnedMeshRenderer) Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_ForeLimbs");
-        HindLimbs = (SkinnedMeshRenderer) Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_HindLimbs");
-        Misc = (SkinnedMeshRenderer)Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_Misc");
+        Body = Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_Body");
+        ForeLimbs = Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_ForeLimbs");
+        HindLimbs = Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_HindLimbs");
+        Misc = Helper.FindComponentInChildWithTag<SkinnedMeshRenderer>(monster.gameObject.transform, "Skin_Misc");
 
         // Both arrays are sized by the eSkinElement count, and the slot order follows that enum,
         // so reordering the enum moves every part to another slot.
@@ -499,8 +499,8 @@ public class MonsterSkin
         // every lookup through PrefabsMonsterSkin.
         skinElement.Status = MonsterSkinElement.eElementStatus.Bought;
 
-        ActiveSkinElement[(int)skinElement.PartType].SkinCategory = (MonsterSkin.eSkinCategory)skinElement.Category;
-        ActiveSkinElement[(int)skinElement.PartType].SkinType = (MonsterSkin.eSkinType)skinElement.Type;
+        ActiveSkinElement[(int)skinElement.PartType].SkinCategory = skinElement.Category;
+        ActiveSkinElement[(int)skinElement.PartType].SkinType = skinElement.Type;
         ActiveSkinElement[(int)skinElement.PartType].SkinIndex = skinElement.Identifier;
         
         // The part is saved first, then UpdateSkin reapplies all four parts, and each PutOn saves
