@@ -42,7 +42,7 @@ public class MI_Menu : MonoBehaviour
 	{
 		Debug.Log("MI_Menu==============>");
 		// Keeps the screen from dimming while this scene runs.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
 		player.Skin.UpdateSkin(false);	//Обновляем его скин (Мне нужно было что бы его лозунги чуть выше были. Может есть способ лучше этого) 

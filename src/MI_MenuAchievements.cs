@@ -43,7 +43,7 @@ public class MI_MenuAchievements : MonoBehaviour, IMenu {
         for (int i = 0; i < AchievementsManager.Link.Achievements.Count; i++)
         {
             GameObject objItem;
-            objItem = Instantiate(PrefabAchievementItem, Vector3.zero, Quaternion.identity, trsAchievementsListContent) as GameObject;
+            objItem = Instantiate(PrefabAchievementItem, Vector3.zero, Quaternion.identity, trsAchievementsListContent);
 			objItem.transform.localPosition = new Vector3(0f,0f,0f);
             var UIitem = objItem.GetComponent<UIAchievementsItem>();            
             UIitem.txtName.text = AchievementsManager.Link.GetName((Achievement.eType)i);

@@ -112,8 +112,8 @@ namespace Ranks
                 int perkLevel = i;
                 int perkSlot = j;
 
-                ((Transform)Elements[i].Perks[j].Background.transform.parent).GetComponent<Button>().onClick.RemoveAllListeners();
-                ((Transform)Elements[i].Perks[j].Background.transform.parent).GetComponent<Button>().onClick.AddListener(() => { SelectPerk(perkLevel, perkSlot); });
+                Elements[i].Perks[j].Background.transform.parent.GetComponent<Button>().onClick.RemoveAllListeners();
+                Elements[i].Perks[j].Background.transform.parent.GetComponent<Button>().onClick.AddListener(() => { SelectPerk(perkLevel, perkSlot); });
             }
         }
 
@@ -176,13 +176,13 @@ namespace Ranks
             // have no background.
             if(_player.Perks.SelectedPerks[i,0] == 1 && _player.Perks.SelectedPerks[i, 1] == 2)
             {
-                ((Transform)Elements[i].Perks[0].Background.transform.parent).GetComponent<CanvasGroup>().alpha = 0.4f;
+                Elements[i].Perks[0].Background.transform.parent.GetComponent<CanvasGroup>().alpha = 0.4f;
             }
             else if (_player.Perks.SelectedPerks[i, 0] == 2 && _player.Perks.SelectedPerks[i, 1] == 1)
             {
                 if (Elements[i].Perks[1].Background != null)
                 {
-                    ((Transform)Elements[i].Perks[1].Background.transform.parent).GetComponent<CanvasGroup>().alpha = 0.4f;
+                    Elements[i].Perks[1].Background.transform.parent.GetComponent<CanvasGroup>().alpha = 0.4f;
                 }
             }
         }
