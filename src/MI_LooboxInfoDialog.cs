@@ -40,7 +40,6 @@ public class MI_LooboxInfoDialog : DialogMenuController
     public void ShowDialog()
     {
         ActualDialog = (int)eActualDialog.OpenAllLootboxes;
-        // Passing 1 as the offer matches OpenAllLootboxes, which is also set just above.
-        Show("你真的想打开你所有的战利品箱吗？", 1);
+        Show("你真的想打开你所有的战利品箱吗？", (int)eActualDialog.OpenAllLootboxes);
     }
 }

@@ -337,7 +337,7 @@ public class MI_MenuAchievements : MonoBehaviour, IMenu {
 		// A count below 1 shows the info dialog and keeps this menu open, without starting the
 		// open-lootbox flow.
 		if (_player.LootboxData.GetCountLootBox((LootboxManager.eType)lootboxID) < 1) {
-			InfoDialog.Show("您不再拥有这样的战利品箱了。\n如果您想获得更多的战利品箱，请完成新任务。", 0, false, false); 
+			InfoDialog.Show("您不再拥有这样的战利品箱了。\n如果您想获得更多的战利品箱，请完成新任务。", (int)MI_AchievementsInfoDialog.eActualDialog.None, false, false); 
 			return;
 		}
 		

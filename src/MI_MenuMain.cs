@@ -82,7 +82,7 @@ public class MI_MenuMain : MonoBehaviour, IMenu
         if (MI_Menu.Link.player != null)
         {
             //player vector y -43
-            MI_Menu.Link.player.SetRotY(-43f, 0);
+            MI_Menu.Link.player.SetRotY(-43f, WorldCoordinate.World);
             MI_Menu.Link.player.gameObject.transform.SetParent(parentForPlayer);
             MI_Menu.Link.player.gameObject.transform.localPosition = new Vector3(0f, 0f);
             MI_Menu.Link.player.gameObject.transform.localScale = Vector3.one;

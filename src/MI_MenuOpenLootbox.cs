@@ -278,7 +278,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 
 				_PrizeCard.Icon.sprite = skinSprite;
 				_PrizeCard.Text.text = skinPrizeValue.ToString() + "/10";
-				_PrizeCard.Background.sprite = LootboxManager.Link.sprPrizeBackground[2];
+				_PrizeCard.Background.sprite = LootboxManager.Link.sprPrizeBackground[(int)LootboxManager.ePrizeType.SkinElement];
 
 				_PrizeCard.Text.fontSize = 60f;
 				_PrizeCard.Text.alignment = TextAlignmentOptions.Left;

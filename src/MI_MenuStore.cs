@@ -41,8 +41,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
     public ImproveParams.ImproveParamTypes ActualWannaBuyImproParams;
 
     /// <summary>
-    /// Values index the SubMenu list, so its inspector order must match; ShowNoEnoughMenu also
-    /// reads SubMenu[0] directly.
+    /// Values index the SubMenu list, so its inspector order must match.
     /// </summary>
     public enum eSubMenu
     {
@@ -190,7 +189,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
                 // Если способность недоступна для покупки.
                 if (!ActualDrum.IsElementAvailable(ActualDrum.GetActualSelectElement()))
                 {
-                    Dialog.Show("此功能不可用。请购买所有之前的技能来解锁它", 2, false, true);
+                    Dialog.Show("此功能不可用。请购买所有之前的技能来解锁它", (int)MI_StoreInfoDialog.eActualDialog.NotAvailable, false, true);
                     return;
                 }
 
@@ -204,14 +203,12 @@ public class MI_MenuStore : MonoBehaviour, IMenu
                 {
                     ActualWannaBuyElement = CheckElement;
 
-                    // Dialog type 1 is the purchase confirmation; ActualWannaBuyElement records
-                    // what it refers to.
-                    Dialog.Show("你确定花费<color=#0180b5cc>" + ActualDrum.GetCostActualSelectedElement() + "</color> DNA购买这个技能吗？", 1, true, true);
+                    // ActualWannaBuyElement records what the purchase confirmation refers to.
+                    Dialog.Show("你确定花费<color=#0180b5cc>" + ActualDrum.GetCostActualSelectedElement() + "</color> DNA购买这个技能吗？", (int)MI_StoreInfoDialog.eActualDialog.BuyElement, true, true);
                 }
                 else
                 {
-                    // Currency id 0 is DNA.
-                    ShowNoEnoughMenu(CheckElement.Cost, 0);
+                    ShowNoEnoughMenu(CheckElement.Cost, (int)Currency.eCurrency.DNA);
                 }
             }
             return;
@@ -238,7 +235,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
         {
             if (!ActualDrum.IsElementAvailable(ActualDrum.GetActualSelectElement()))
             {
-                Dialog.Show("此项目不可用。请购买所有之前的装备以解锁它", 2, false, true);
+                Dialog.Show("此项目不可用。请购买所有之前的装备以解锁它", (int)MI_StoreInfoDialog.eActualDialog.NotAvailable, false, true);
                 return;
             }
 
@@ -253,11 +250,11 @@ public class MI_MenuStore : MonoBehaviour, IMenu
             {
                 ActualWannaBuyElement = CheckElement;
 
-                Dialog.Show("你确定花费<color=#0180b5cc>" + SkinPrice + "</color>DNA购买这个装备吗？", 1, true, true);
+                Dialog.Show("你确定花费<color=#0180b5cc>" + SkinPrice + "</color>DNA购买这个装备吗？", (int)MI_StoreInfoDialog.eActualDialog.BuyElement, true, true);
             }
             else
             {
-                ShowNoEnoughMenu(SkinPrice, 0);
+                ShowNoEnoughMenu(SkinPrice, (int)Currency.eCurrency.DNA);
             }
             return;
         }
@@ -389,8 +386,8 @@ public class MI_MenuStore : MonoBehaviour, IMenu
     }
 
     /// <summary>
-    /// currencyid 0 is DNA, any other value is level points; it also sets which currency a rewarded
-    /// video pays out.
+    /// currencyid is a Currency.eCurrency: DNA, or else level points; it also sets which currency a
+    /// rewarded video pays out.
     /// </summary>
     public void ShowNoEnoughMenu(int needCost, int currencyid)
     {
@@ -398,11 +395,11 @@ public class MI_MenuStore : MonoBehaviour, IMenu
 
         ShowSubMenu(eSubMenu.NoEnoughMoney);
 
-        MI_StoreSub_NoEnoughMoney subMenuNoEnoughMoney = SubMenu[0].GetComponent<MI_StoreSub_NoEnoughMoney>();
+        MI_StoreSub_NoEnoughMoney subMenuNoEnoughMoney = SubMenu[(int)eSubMenu.NoEnoughMoney].GetComponent<MI_StoreSub_NoEnoughMoney>();
 
         string ImageName = "";
 
-        if (currencyid == 0)
+        if (currencyid == (int)Currency.eCurrency.DNA)
         {
             ImageName = "DNAIcon";
         }
@@ -419,7 +416,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
         subMenuNoEnoughMoney.txtButtonWatchVideo.transform.parent.gameObject.SetActive(false);
 
         // Обновляем информацию о недостающем количестве.
-        Helper.FindComponentInChildWithTag<TextMeshProUGUI>(SubMenu[0].transform, "TextCost").text =
+        Helper.FindComponentInChildWithTag<TextMeshProUGUI>(SubMenu[(int)eSubMenu.NoEnoughMoney].transform, "TextCost").text =
             needCost + " <sprite name=" + ImageName + ">";
     }
 
@@ -449,8 +446,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
     }
 
     /// <summary>
-    /// typeID is cast to ImproveParams.ImproveParamTypes; the cost is in level points, currency id
-    /// 1.
+    /// typeID is cast to ImproveParams.ImproveParamTypes; the cost is in level points.
     /// </summary>
     public void ClickOnBuyImproveParams(int typeID)
     {
@@ -458,7 +454,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
         if (Player.PlayerData.GetPlayerLVLPoints() < Player.ImproveParam.GetImproveParamCost(Player.ImproveParam.GetImproveParam((ImproveParams.ImproveParamTypes)typeID)))
         {
             ShowNoEnoughMenu(Player.ImproveParam.GetImproveParamCost(
-                Player.ImproveParam.GetImproveParam((ImproveParams.ImproveParamTypes)typeID)), 1);
+                Player.ImproveParam.GetImproveParam((ImproveParams.ImproveParamTypes)typeID)), (int)Currency.eCurrency.LVL);
 
             return;
         }
@@ -488,7 +484,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
         Dialog.Show("你确定要花费 <color=#0180b5cc>" + Player.ImproveParam.GetImproveParamCost(
                             Player.ImproveParam.GetImproveParam(
                                 (ImproveParams.ImproveParamTypes)typeID))
-                    + "</color>货币提高<color=#0180b5cc>" + DescrLabel + TextImproParams + "</color>吗？", 3, true, true);
+                    + "</color>货币提高<color=#0180b5cc>" + DescrLabel + TextImproParams + "</color>吗？", (int)MI_StoreInfoDialog.eActualDialog.BuyImproveParams, true, true);
     }
     
     /// <summary>

@@ -67,7 +67,7 @@ public class MI_StoreAds : MonoBehaviour
         int CurUnixCount = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
 
         // Level-point videos are refused outright while their cooldown runs.
-        if (rewardForAdsType == 1 && GetCountRewardForAds(1) == -1) return;
+        if (rewardForAdsType == (int)Currency.eCurrency.LVL && GetCountRewardForAds((int)Currency.eCurrency.LVL) == -1) return;
 
         // The video is played only after the DNA cooldown timestamp; the sub-menus close either
         // way.
@@ -126,7 +126,7 @@ public class MI_StoreAds : MonoBehaviour
 
         int CurUnixCount = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
 
-        if (currencyID == 0)
+        if (currencyID == (int)Currency.eCurrency.DNA)
         {
             if (PlayerPrefs.GetInt("Ads_LimitUnixTime") + GameConstants.AdsRewardLimitTime*60 <= CurUnixCount)
             {

@@ -26,14 +26,14 @@ public class MI_StoreCurrencyExchange : MonoBehaviour {
     }
 
     /// <summary>
-    /// Steps by 1000 DNA; the amount never drops below zero.
+    /// Steps by the DNA of one level point; the amount never drops below zero.
     /// </summary>
     public void exchangeLVLToDNA(int sign) {
         PlayerPrefs.SetInt("Exchange_Type",1);
         if (sign == 0) {
-            PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") - 1000);
+            PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") - GameConstants.CurrencyExchangeLVLToDNA);
         } else {
-            PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") + 1000);
+            PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") + GameConstants.CurrencyExchangeLVLToDNA);
         }
         if(PlayerPrefs.GetInt("Exchange_Point") < 0) PlayerPrefs.SetInt("Exchange_Point", 0);
         updateExchMenuContent();
@@ -81,7 +81,7 @@ public class MI_StoreCurrencyExchange : MonoBehaviour {
             // Cost is recomputed from the stored amount each time; the player must hold it before
             // the swap.
             if (player.PlayerData.GetPlayerLVLPoints() < getCostExch(1, PlayerPrefs.GetInt("Exchange_Point"))) {
-                MI_Menu.Link.Store.ShowNoEnoughMenu(getCostExch(1, PlayerPrefs.GetInt("Exchange_Point")), 1);
+                MI_Menu.Link.Store.ShowNoEnoughMenu(getCostExch(1, PlayerPrefs.GetInt("Exchange_Point")), (int)Currency.eCurrency.LVL);
                 return;
             }
             player.PlayerData.SetPlayerLVLPoints(player.PlayerData.GetPlayerLVLPoints() -
@@ -93,7 +93,7 @@ public class MI_StoreCurrencyExchange : MonoBehaviour {
         } else if (PlayerPrefs.GetInt("Exchange_Type") == 2) {
             if (player.PlayerData.GetPlayerDNA() < getCostExch(2, PlayerPrefs.GetInt("Exchange_Point"))) {
                 PlayerPrefs.SetInt("Shop_BuyType", 3);
-                MI_Menu.Link.Store.ShowNoEnoughMenu(getCostExch(2, PlayerPrefs.GetInt("Exchange_Point")), 0);
+                MI_Menu.Link.Store.ShowNoEnoughMenu(getCostExch(2, PlayerPrefs.GetInt("Exchange_Point")), (int)Currency.eCurrency.DNA);
                 return;
             }
             player.PlayerData.SetPlayerDNA(player.PlayerData.GetPlayerDNA() -

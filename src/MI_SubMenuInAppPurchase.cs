@@ -203,8 +203,7 @@ public class MI_SubMenuInAppPurchase : MonoBehaviour
         {
             // Stores the set so MI_IAPDialog can buy the same product once the player accepts.
             Dialog.PurchaseID = setID;
-            // Passing 1 as the offer selects MI_IAPDialog.eActualDialog.SkinSets.
-            Dialog.Show("You already have one or more parts of this set. Do you want to purchase it anyway?", 1);
+            Dialog.Show("You already have one or more parts of this set. Do you want to purchase it anyway?", (int)MI_IAPDialog.eActualDialog.SkinSets);
         }
         else
         {

@@ -65,7 +65,7 @@ public class StoreDrum : MonoBehaviour
             if (Cell[i].img == null) continue;
             // Cell 2 is the middle one, so cell i shows data index step + i - 2; for example step
             // 0 leaves cells 0 and 1 empty.
-            int data_i = (i - 2) + localDrumStep;
+            int data_i = (i - (int)eDrumElement.Middle) + localDrumStep;
             if (data_i >= 0 && data_i < dataElement.Count)
             {
                 Cell[i].img.sprite = dataElement[data_i].GetIcon();
@@ -119,15 +119,15 @@ public class StoreDrum : MonoBehaviour
             if (discount > 0 && !_player.Skin.IsElementBought(element.PartType,
                 element.Category, element.Type, element.Identifier))
             {
-                Cell[2].objCards.SetActive(true);
-                Cell[2].txtDiscount.gameObject.SetActive(true);
-                Cell[2].txtDiscount.text = "-" + (discount * 10) + "%";
-                Cell[2].txtCardsCount.text = discount.ToString();
+                Cell[(int)eDrumElement.Middle].objCards.SetActive(true);
+                Cell[(int)eDrumElement.Middle].txtDiscount.gameObject.SetActive(true);
+                Cell[(int)eDrumElement.Middle].txtDiscount.text = "-" + (discount * 10) + "%";
+                Cell[(int)eDrumElement.Middle].txtCardsCount.text = discount.ToString();
             }
             else
             {
-                Cell[2].objCards.SetActive(false);
-                Cell[2].txtDiscount.gameObject.SetActive(false);
+                Cell[(int)eDrumElement.Middle].objCards.SetActive(false);
+                Cell[(int)eDrumElement.Middle].txtDiscount.gameObject.SetActive(false);
             }
         }
     }
@@ -135,7 +135,7 @@ public class StoreDrum : MonoBehaviour
     public int GetFirstCellIndex()
     {
         // This is the first cell that has data; when selection is 0 the first two cells are empty.
-        int firstCellIndex = 2 - GetActualSelectElement();
+        int firstCellIndex = (int)eDrumElement.Middle - GetActualSelectElement();
         if (firstCellIndex < 0)
         {
             firstCellIndex = 0;
@@ -148,7 +148,7 @@ public class StoreDrum : MonoBehaviour
         if (_player == null) return;
         // The data element maps to cell element - selection + 2, and elements above the window are
         // clamped to cell 0.
-        int index = elementID + 2 - GetActualSelectElement();
+        int index = elementID + (int)eDrumElement.Middle - GetActualSelectElement();
         if (index < 0)
         {
             index = 0;
