@@ -220,9 +220,8 @@ public class AchievementsDelivery : MonoBehaviour
         PlayerPrefs.SetFloat("TraveledDist", PlayerPrefs.GetFloat("TraveledDist") + Vector3.Distance(_RamblerOldPosition, _player.bodyTransform.position));
 
         // Высчитываем сколько проехал метров. Во сколько таких мелов участков (А не реальных мелах) Переводим в мили
-        int milesInUnits = 0; 
         // Progress counts whole units only, e.g. 2.7 units of OneMileInUnits gives 2.
-        milesInUnits = Mathf.FloorToInt(PlayerPrefs.GetFloat("TraveledDist") / GameConstants.OneMileInUnits);// MillesInUnits - Это растояние в мелах
+        int milesInUnits = Mathf.FloorToInt(PlayerPrefs.GetFloat("TraveledDist") / GameConstants.OneMileInUnits);// MillesInUnits - Это растояние в мелах
         _player.AchievementData.SetProgress(Achievement.eType.Rambler, milesInUnits);
         _RamblerOldPosition = _player.bodyTransform.position;
     }

@@ -50,12 +50,12 @@ public class AchievementsManager : MonoBehaviour
     /// </summary>
     public string GetDescription(Achievement.eType Achiev,int level)
     {
-        string dese = Achievements[(int)Achiev].Description;
-        if(dese.IndexOf("%value%") != -1)
+        string description = Achievements[(int)Achiev].Description;
+        if(description.IndexOf("%value%") != -1)
         {
-            dese = dese.Replace("%value%", Link.Achievements[(int)Achiev].LevelValue[level].ToString());                    
+            description = description.Replace("%value%", Link.Achievements[(int)Achiev].LevelValue[level].ToString());                    
         }
-        return dese;
+        return description;
     }
     public string GetName(Achievement.eType achiev)
     {

@@ -190,7 +190,7 @@ public class Enemy : Monster, ISporeAIController
             _SleepEffect.SetActive(false);
         }
 
-        SpawnObject(gameObject, _ColliderRadius, GameConstants.DistanceEnemySpawnКRegardingPlayer, 5);
+        SpawnObject(gameObject, _ColliderRadius, GameConstants.DistanceEnemySpawnRegardingPlayer, 5);
 
         int indexRandName = Random.Range(0, EnemyManager.Link.EnemyNames.Count);
         StatusBar.UpdateNickName(EnemyManager.Link.EnemyNames[indexRandName]);

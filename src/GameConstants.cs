@@ -41,7 +41,7 @@ public class GameConstants : MonoBehaviour {
 
     public static float DistanceToEnemyPursuitEnemy_LevelCoef = 0.15f;
 
-    public static int DistanceEnemySpawnКRegardingPlayer = 7;
+    public static int DistanceEnemySpawnRegardingPlayer = 7;
 
     public static float defaultReloadBuffDuration = 30;
 

@@ -323,9 +323,9 @@ public static class Helper
         {
             int index = 0;
             int maxlvl = 0;
-            foreach (var VARIABLE in chances)
+            foreach (var chance in chances)
             {
-                maxlvl += VARIABLE;
+                maxlvl += chance;
             }
 
             int key = UnityEngine.Random.Range(1, maxlvl + 1);
@@ -345,8 +345,7 @@ public static class Helper
         {
             foreach (var obj in list)
             {
-                T tObj = obj;
-                Debug.Log(tObj);
+                Debug.Log(obj);
             }
         } 
 

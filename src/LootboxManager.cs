@@ -69,7 +69,7 @@ public class LootboxManager : MonoBehaviour
     public void GeneratePrize(eType lootboxType)
     {
         // Выбираем тип приза
-        int pseudonumber = Random.Range(00, 101);
+        int pseudonumber = Random.Range(0, 101);
 
         // Generate a random skin just to see if it's available.
         GeneratedSkinElement generatedSkinEl = MonsterSkin.GenerateRandomSkinElement();

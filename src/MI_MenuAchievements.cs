@@ -42,8 +42,7 @@ public class MI_MenuAchievements : MonoBehaviour, IMenu {
         // (int)eType depends on Achievements being listed in enum order.
         for (int i = 0; i < AchievementsManager.Link.Achievements.Count; i++)
         {
-            GameObject objItem;
-            objItem = Instantiate(PrefabAchievementItem, Vector3.zero, Quaternion.identity, trsAchievementsListContent);
+            GameObject objItem = Instantiate(PrefabAchievementItem, Vector3.zero, Quaternion.identity, trsAchievementsListContent);
 			objItem.transform.localPosition = new Vector3(0f,0f,0f);
             var UIitem = objItem.GetComponent<UIAchievementsItem>();            
             UIitem.txtName.text = AchievementsManager.Link.GetName((Achievement.eType)i);
@@ -260,7 +259,7 @@ public class MI_MenuAchievements : MonoBehaviour, IMenu {
                 }
                 // Runs on every loop pass that does not break, so the index is set repeatedly to
                 // the same value for that item.
-                SetOrderPosition(AchievStatus.Name, ((int)AchievStatus.Name - 0) - FinishOffset);
+                SetOrderPosition(AchievStatus.Name, (int)AchievStatus.Name - FinishOffset);
             }
         }
     }

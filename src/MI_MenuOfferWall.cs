@@ -23,8 +23,6 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
     private OfferWall.PrizeForAds GetRandomPrizeForAds()
     {
-        OfferWall.PrizeForAds result = new OfferWall.PrizeForAds();
-
         // Equal weights of 10 give each prize the same chance.
         List<int> propabilities = new List<int>();
         for (int i = 0; i < PrizeForAds.Length; i++)
@@ -34,17 +32,14 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
         int randomIndex = RandomDistrib.GetRandomElementIndex(propabilities);
 
-        // The configured instance itself is returned and its ID overwritten, so the new object
-        // above is discarded.
-        result = PrizeForAds[randomIndex];
+        // The configured instance itself is returned and its ID overwritten.
+        OfferWall.PrizeForAds result = PrizeForAds[randomIndex];
         result.ID = randomIndex;
 
         return result;
     }
     private OfferWall.PrizeIAP GetRandomPrizeIAP()
     {
-        OfferWall.PrizeIAP result = new OfferWall.PrizeIAP();
-
         List<int> propabilities = new List<int>();
         for (int i = 0; i < PrizeIAP.Length; i++)
         {
@@ -53,7 +48,7 @@ public class MI_MenuOfferWall : MonoBehaviour, IMenu
 
         int randomIndex = RandomDistrib.GetRandomElementIndex(propabilities);
 
-        result = PrizeIAP[randomIndex];
+        OfferWall.PrizeIAP result = PrizeIAP[randomIndex];
         result.ID = randomIndex;
 
         return result;

@@ -177,11 +177,11 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
         // no skin element available, 70-89 also falls back to DNA.
         int random = UnityEngine.Random.Range(0, 101);
 
-        GeneratedSkinElement gen = MonsterSkin.GenerateRandomSkinElement();
-        ActiveMonsterSkinElement ame = gen.element;
-        MonsterSkin.eSkinElement ap = gen.partType;
+        GeneratedSkinElement generatedSkinEl = MonsterSkin.GenerateRandomSkinElement();
+        ActiveMonsterSkinElement generatedSkinElement = generatedSkinEl.element;
+        MonsterSkin.eSkinElement generatedPartType = generatedSkinEl.partType;
 
-        if (random < 70 || (random < 90 && ame == null))
+        if (random < 70 || (random < 90 && generatedSkinElement == null))
         {
             PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.DNA);
             // Integer Range excludes the upper bound, so DNA is 1000..1999.
@@ -192,7 +192,7 @@ public class MI_MenuOpenChest : MI_MenuOpenLootbox
             PlayerPrefs.SetInt("LootboxPrize_Type", (int)LootboxManager.ePrizeType.SkinElement);
             // Skin discount value is 3, 4 or 5 (out of 10 on the card).
             PlayerPrefs.SetInt("LootboxPrize_Value", UnityEngine.Random.Range(3, 6));
-            LootboxManager.Link.SetActualPrizeSkinElement(ap, ame);
+            LootboxManager.Link.SetActualPrizeSkinElement(generatedPartType, generatedSkinElement);
         }
         else
         {

@@ -365,7 +365,7 @@ public class MI_MenuOpenLootbox : MonoBehaviour, IMenu
 			
     }
 
-	public void OnLootboxtStartIdleAnimation()
+	public void OnLootboxStartIdleAnimation()
     {
 		UpdateLootboxMesh();
 		imgButtonOpenLBOrNextCard.sprite = sprButtonOpenLootbox;

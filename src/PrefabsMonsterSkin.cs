@@ -32,8 +32,7 @@ public class PrefabsMonsterSkin : MonoBehaviour
     public MonsterSkinElement GetStartKitElement(MonsterSkin.eSkinElement skinElementType)
     {
         // The starting kit is index 0 of Organic, Type1.
-        MonsterSkinElement element = GetElement(MonsterSkin.eSkinCategory.Organic, MonsterSkin.eSkinType.Type1, skinElementType, 0); // Стартовый набор
-        return element;
+        return GetElement(MonsterSkin.eSkinCategory.Organic, MonsterSkin.eSkinType.Type1, skinElementType, 0); // Стартовый набор
     }
 
     /// <summary>
@@ -75,7 +74,7 @@ public class PrefabsMonsterSkin : MonoBehaviour
      
         int num = 0;
 
-        int[] lvls = new int[GameConstants.FORM_COUNT_CATEGORIES];
+        int[] countInCategory = new int[GameConstants.FORM_COUNT_CATEGORIES];
 
         // Assumes every category, type and part array holds at least the counts set in
         // GameConstants.
@@ -87,15 +86,15 @@ public class PrefabsMonsterSkin : MonoBehaviour
                 {
                     if (Link.Skin[i].TypeElement[k].ForeLimbs[j].Mesh != null && Link.Skin[i].TypeElement[k].ForeLimbs[j].Cost > 0)
                     {
-                        lvls[i] += 1;
+                        countInCategory[i] += 1;
                     }
                     if (Link.Skin[i].TypeElement[k].Body[j].Mesh != null && Link.Skin[i].TypeElement[k].Body[j].Cost > 0)
                     {
-                        lvls[i] += 1;
+                        countInCategory[i] += 1;
                     }
                     if (Link.Skin[i].TypeElement[k].HindLimbs[j].Mesh != null && Link.Skin[i].TypeElement[k].HindLimbs[j].Cost > 0)
                     {
-                        lvls[i] += 1;
+                        countInCategory[i] += 1;
                     }
                 }
             }
@@ -103,14 +102,14 @@ public class PrefabsMonsterSkin : MonoBehaviour
 
         if (elementCategory == -1)
         {
-            foreach (int VARIABLE in lvls)
+            foreach (int count in countInCategory)
             {
-                num += VARIABLE;
+                num += count;
             }
         }
         else
         {
-            num = lvls[elementCategory];
+            num = countInCategory[elementCategory];
         }
 
         return num;

@@ -9,6 +9,6 @@ public class StateMachineLootbox : StateMachineBehaviour
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         if(stateInfo.IsTag("Idle"))
-            MI_Menu.Link.OpenLootbox.OnLootboxtStartIdleAnimation();
+            MI_Menu.Link.OpenLootbox.OnLootboxStartIdleAnimation();
     }
 }

@@ -59,13 +59,12 @@ public class StoreDrum : MonoBehaviour
     /// </summary>
     public void AcceptDrumSprites(int selectElement = 0)
     {
-        int localDrumStep = _actualDrumStep;
         for (int i = 0; i < Cell.Length; i++)
         {
             if (Cell[i].img == null) continue;
             // Cell 2 is the middle one, so cell i shows data index step + i - 2; for example step
             // 0 leaves cells 0 and 1 empty.
-            int data_i = (i - (int)eDrumElement.Middle) + localDrumStep;
+            int data_i = (i - (int)eDrumElement.Middle) + _actualDrumStep;
             if (data_i >= 0 && data_i < dataElement.Count)
             {
                 Cell[i].img.sprite = dataElement[data_i].GetIcon();

@@ -9,7 +9,7 @@ public class StoreDrumScrolling : MonoBehaviour
 {
     Animator _animator;
     bool _IsDragging;
-    StoreDrum DrumInteface;
+    StoreDrum _drum;
 
     float _DrumPosition;
     float _DrumOffset;
@@ -21,7 +21,7 @@ public class StoreDrumScrolling : MonoBehaviour
     void Awake()
     {
         _animator = GetComponent<Animator>();
-        DrumInteface = GetComponent<StoreDrum>();
+        _drum = GetComponent<StoreDrum>();
     }
 
     public void OnBeginDrag()
@@ -104,8 +104,8 @@ public class StoreDrumScrolling : MonoBehaviour
         float _actualIndex = Mathf.Floor(_DrumPosition);
 
         // At either end of the list, scrolling further is refused and the animation goes back.
-        if (DrumInteface.GetActualSelectElement() == 0 && _DrumOffset < 0
-            || DrumInteface.GetActualSelectElement() == DrumInteface.MaximumDrumElement - 1 && _DrumOffset > 0)
+        if (_drum.GetActualSelectElement() == 0 && _DrumOffset < 0
+            || _drum.GetActualSelectElement() == _drum.MaximumDrumElement - 1 && _DrumOffset > 0)
         {
             // A refused one-step scroll ends that step, as a step carried out does.
             if (IsScrollToOneStep == true)
@@ -128,7 +128,7 @@ public class StoreDrumScrolling : MonoBehaviour
                 // _scrollSpeed; each whole unit crossed below counts as one selection step.
                 _DrumPosition += GetRotationSpeed(Mathf.Abs(_DrumOffset) - _DrumPosition);
                 PlayScrollAnimation();
-                DrumInteface.DeselectTryOnElement(DrumInteface.GetActualSelectElement());
+                _drum.DeselectTryOnElement(_drum.GetActualSelectElement());
             }
             else if (IsScrolledDown() || IsScrolledTop())
             {
@@ -143,7 +143,7 @@ public class StoreDrumScrolling : MonoBehaviour
             // direction of the offset.
             if (Mathf.Floor(_DrumPosition) > _actualIndex)
             {
-                DrumInteface.OnChangedSelectedElement((_DrumOffset > 0) ? 1 : -1);
+                _drum.OnChangedSelectedElement((_DrumOffset > 0) ? 1 : -1);
                 if (IsScrollToOneStep == true)
                 {
                     IsScrollToOneStep = false;

@@ -35,8 +35,6 @@ public class ZZTool : MonoBehaviour
         {
             Transform child = parent.GetChild(i);
    
-            List<GameObject> objLt = new List<GameObject>();
-            objLt.Add(child.gameObject);
             Debug.Log("yy   " + parent.name + "   " + child.gameObject.name + "  " + child.gameObject.activeSelf  + "  " + child.localPosition);
 
             if (child.childCount > 0)

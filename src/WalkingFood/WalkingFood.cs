@@ -77,7 +77,7 @@ namespace WalkingFood
             Delegates.ChangeBotControllSystem(controller, ControlSystem.StandartPhysics);
             Delegates.ChangeBotBehaviour(controller, Handler.BehaviourType.Idle, null);
             Handler.IdleBehaviourHandler.ResetGoal();
-            SpawnObject(gameObject, ColliderRadius, GameConstants.DistanceEnemySpawnКRegardingPlayer, 5f);
+            SpawnObject(gameObject, ColliderRadius, GameConstants.DistanceEnemySpawnRegardingPlayer, 5f);
             // Velocity is cleared after the move so momentum from before the respawn is not
             // carried to the new spot.
             rigidBody.velocity = Vector3.zero;
