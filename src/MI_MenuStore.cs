@@ -397,7 +397,7 @@ public class MI_MenuStore : MonoBehaviour, IMenu
 
         MI_StoreSub_NoEnoughMoney subMenuNoEnoughMoney = SubMenu[(int)eSubMenu.NoEnoughMoney].GetComponent<MI_StoreSub_NoEnoughMoney>();
 
-        string ImageName = "";
+        string ImageName;
 
         if (currencyid == (int)Currency.eCurrency.DNA)
         {
