@@ -16,7 +16,7 @@ public class Food : WorldObjectSpawner, IGoalObject {
 
     public void Spawn() {
         this.SpawnObject(base.gameObject, WorldObjectSpawner.GetObjectRadius(base.gameObject), 1f, 1f);
-        base.gameObject.transform.eulerAngles = new Vector3(0f, (float)UnityEngine.Random.Range(0, 359), 0f);
+        base.gameObject.transform.eulerAngles = new Vector3(0f, UnityEngine.Random.Range(0, 359), 0f);
         this.SetRandomMesh();
     }
 

@@ -36,19 +36,19 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
 
   internal void CreateStatusBarUnderMonster()
   {
-    if ((UnityEngine.Object) PrefabsManager.Link == (UnityEngine.Object) null)
+    if (PrefabsManager.Link == null)
       return;
     GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(PrefabsManager.Link.StatusBar, PrefabsManager.Link.StatusBar.transform.localPosition, PrefabsManager.Link.StatusBar.transform.localRotation, this.gameObject.transform);
     gameObject.transform.localPosition = PrefabsManager.Link.StatusBar.transform.localPosition;
     gameObject.transform.SetAsFirstSibling();
-    this.StatusBar = (IStatusBar3D) gameObject.GetComponent<MonsterStatusBar>();
+    this.StatusBar = gameObject.GetComponent<MonsterStatusBar>();
   }
 
   public void Move(Vector3 direction)
   {
     if (!this.isLoaded || this.MotionSystem == null)
       return;
-    this.MotionSystem.Move(new StandartPhysics.MoveParams((IStandartPhysics) this, direction, RemoteSettingsMonster.Link.GetBasicSpeed(), this.GetActualSpeed(), (IAnimationController) this.animationController));
+    this.MotionSystem.Move(new StandartPhysics.MoveParams(this, direction, RemoteSettingsMonster.Link.GetBasicSpeed(), this.GetActualSpeed(), this.animationController));
   }
 
   public virtual float GetActualSpeed()
@@ -78,14 +78,14 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   /// </summary>
   public void TakeDamage(float damage, Monster attacker = null, IDamageReason damageReason = null)
   {
-    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.GodMode) || this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Invulnerability) || (this.MonsterStatus == Monster.eMonsterStatus.Death || (UnityEngine.Object) attacker != (UnityEngine.Object) null && attacker.MonsterStatus == Monster.eMonsterStatus.Death))
+    if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.GodMode) || this.Abilities != null && this.Abilities.IsNowUsedAbility(Abilities.eType.Invulnerability) || (this.MonsterStatus == Monster.eMonsterStatus.Death || attacker != null && attacker.MonsterStatus == Monster.eMonsterStatus.Death))
       return;
     this.SetHealth(this.GetHealth() - damage);
     // Every hit that leaves health at or below zero raises the death event again, because this
     // method does not set MonsterStatus to Death itself.
-    if ((double) this.GetHealth() <= 0.0 && GameManager.Link.GetGameStatus() == GameManager.eGameStatus.Game)
+    if (this.GetHealth() <= 0f && GameManager.Link.GetGameStatus() == GameManager.eGameStatus.Game)
     {
-      if ((UnityEngine.Object) attacker != (UnityEngine.Object) null)
+      if (attacker != null)
       {
         DelegatesManager.OnMonsterDeath(this, attacker);
         if (DelegatesManager.OnMonsterKillMonster != null)
@@ -104,9 +104,9 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   /// </summary>
   public void SetHealth(float newHealth)
   {
-    if ((double) newHealth > (double) this.GetHealth() && (double) this.GetHealth() >= (double) this.GetMaxHealth() || (double) this.GetHealth() <= 0.0 && (double) newHealth <= 0.0)
+    if (newHealth > this.GetHealth() && this.GetHealth() >= this.GetMaxHealth() || this.GetHealth() <= 0f && newHealth <= 0f)
       return;
-    if ((double) newHealth < (double) this.GetMaxHealth())
+    if (newHealth < this.GetMaxHealth())
       this.Health = newHealth;
     else
       this.Health = this.GetMaxHealth();
@@ -126,7 +126,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   /// <summary>
   /// The default is float.MaxValue, meaning frozen until UnFreeze is called explicitly.
   /// </summary>
-  public void Freeze(float freezeTime = 3.40282347E+38f)
+  public void Freeze(float freezeTime = float.MaxValue)
   {
     this.animationController.ResetAnimation();
     this.FreezeTime = freezeTime;
@@ -150,7 +150,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
     {
       // Unfreezes once under 0.2 s remain instead of counting to zero, e.g. 3.0 s ends after about
       // 2.8 s of frames.
-      if ((double) this.FreezeTime < 0.200000002980232)
+      if (this.FreezeTime < 0.2f)
         this.UnFreeze();
       else
         this.FreezeTime -= Time.deltaTime;
@@ -174,7 +174,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
     // coef 1.5 gives 22.5.
     if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.IncDamage))
       num *= this.Abilities.StrengtheningCoef;
-    if (this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Strengthening))
+    if (this.Abilities != null && this.Abilities.IsNowUsedAbility(Abilities.eType.Strengthening))
       num *= this.Abilities.StrengtheningCoef;
     return num;
   }
@@ -186,7 +186,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
     // Abilities present.
     if (this.Buffs != null && this.Buffs.IsBuffActive(Buffs.BuffsTypes.IncSpeed))
       num *= this.Abilities.AccelerationCoef;
-    if (this.Abilities != null && this.Abilities.IsNowUsedAbility(global::Abilities.eType.Acceleration))
+    if (this.Abilities != null && this.Abilities.IsNowUsedAbility(Abilities.eType.Acceleration))
       num *= this.Abilities.AccelerationCoef;
     return num;
   }
@@ -203,9 +203,9 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   /// </summary>
   public void OnCollStay(GameObject coll)
   {
-    if ((double) this._delaySoundDamage > 0.0)
+    if (this._delaySoundDamage > 0f)
       this._delaySoundDamage -= Time.deltaTime;
-    if ((double) this.DamageTimerDelay > 0.0)
+    if (this.DamageTimerDelay > 0f)
     {
       this.DamageTimerDelay -= Time.deltaTime;
     }
@@ -219,7 +219,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
       {
         MonstersFighting.PlayerWithEnemy(_this.linkToPlayer, _this);
         this.DamageTimerDelay = RemoteSettingsMonster.Link.GetEnemyBitesFrequency();
-        if ((double) this._delaySoundDamage <= 0.0)
+        if (this._delaySoundDamage <= 0f)
         {
           AudioManager.Link.playMonsterAttack();
           this._delaySoundDamage = AudioManager.Link.sourceSound.clip.length;
@@ -228,7 +228,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
       if (!(coll.tag == "Enemy"))
         return;
       Enemy component = coll.GetComponent<Enemy>();
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null)
+      if (component != null)
         MonstersFighting.EnemyWithEnemy(_this, component);
       // Enemy-on-enemy uses a fixed 0.8 s cooldown, not the remote bite frequency.
       this.DamageTimerDelay = 0.8f;
@@ -247,9 +247,9 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
 
   public void HideSkin()
   {
-    this.Skin.Body.sharedMesh = (Mesh) null;
-    this.Skin.ForeLimbs.sharedMesh = (Mesh) null;
-    this.Skin.HindLimbs.sharedMesh = (Mesh) null;
+    this.Skin.Body.sharedMesh = null;
+    this.Skin.ForeLimbs.sharedMesh = null;
+    this.Skin.HindLimbs.sharedMesh = null;
   }
 
   public Vector3 GetPosition()
@@ -269,7 +269,7 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
 
   public IAnimationController GetAnimationController()
   {
-    return (IAnimationController) this.animationController;
+    return this.animationController;
   }
 
   public Transform GetTransform()
@@ -294,9 +294,9 @@ public class Monster : WorldObjectSpawner, IDamageReason, IBehaviourObject, ISta
   public override bool Equals(object obj)
   {
     Monster monster = obj as Monster;
-    if ((UnityEngine.Object) monster == (UnityEngine.Object) null || (UnityEngine.Object) this.gameObject == (UnityEngine.Object) null)
+    if (monster == null || this.gameObject == null)
       return false;
-    return object.ReferenceEquals((object) this.gameObject, (object) monster.gameObject);
+    return object.ReferenceEquals(this.gameObject, monster.gameObject);
   }
 
   public enum eMonsterStatus

@@ -21,11 +21,11 @@ public class MonsterStatusBar : StatusBar3D
 
     public void Load()
     {
-        HealthBarFill = (FillSpriteRenderer)Helper.FindComponentInChildWithTag<FillSpriteRenderer>(transform, "StatusBar_HealthFill");
-        NickName = (TextMesh)Helper.FindComponentInChildWithTag<TextMesh>(transform, "StatusBar_Name");
+        HealthBarFill = Helper.FindComponentInChildWithTag<FillSpriteRenderer>(transform, "StatusBar_HealthFill");
+        NickName = Helper.FindComponentInChildWithTag<TextMesh>(transform, "StatusBar_Name");
         // Inside this class, the field Debug hides UnityEngine.Debug.
-        Debug = (TextMesh)Helper.FindComponentInChildWithTag<TextMesh>(transform, "StatusBar_Debug");
-        Icon = (SpriteRenderer)Helper.FindComponentInChildWithTag<SpriteRenderer>(transform, "StatusBar_Icon");
+        Debug = Helper.FindComponentInChildWithTag<TextMesh>(transform, "StatusBar_Debug");
+        Icon = Helper.FindComponentInChildWithTag<SpriteRenderer>(transform, "StatusBar_Icon");
 
         // The debug text is hidden unless GameConstants.VisibleParamsAboveMonsters is set.
         if (Debug != null && !GameConstants.VisibleParamsAboveMonsters)

@@ -15,17 +15,17 @@ public class MonstersFighting : MonoBehaviour
     // face-to-face band.
     float angle = Mathf.Abs(y1 - y2);
     float z = enemy.bodyTransform.InverseTransformPoint(player.bodyTransform.position).z;
-    if ((double) Mathf.Abs(angle - 180f) <= 70.0)
+    if (Mathf.Abs(angle - 180f) <= 70f)
     {
       if (enemy.MonsterFreeze == FreezeStatus.StatusType.Freezed)
         return;
-      player.TakeDamage(enemy.GetDamageFromImprove() * enemy.GetOlderBotDamageCoef(), (Monster) enemy);
+      player.TakeDamage(enemy.GetDamageFromImprove() * enemy.GetOlderBotDamageCoef(), enemy);
     }
     else
     {
-      if ((double) z < 0.0 || enemy.MonsterFreeze == FreezeStatus.StatusType.Freezed)
+      if (z < 0f || enemy.MonsterFreeze == FreezeStatus.StatusType.Freezed)
         return;
-      player.TakeDamage(enemy.GetDamageFromImprove() * enemy.GetOlderBotDamageCoef(), (Monster) enemy);
+      player.TakeDamage(enemy.GetDamageFromImprove() * enemy.GetOlderBotDamageCoef(), enemy);
     }
   }
 
@@ -39,13 +39,13 @@ public class MonstersFighting : MonoBehaviour
     float y2 = enemy2.bodyTransform.eulerAngles.y;
     float angle = Mathf.Abs(y2 - y1);
     float z = enemy1.bodyTransform.InverseTransformPoint(enemy2.bodyTransform.position).z;
-    if ((double) Mathf.Abs(angle - 180f) <= 20.0 && (double) z >= 0.5)
-      enemy1.TakeDamage(enemy2.GetDamageFromImprove() * enemy2.GetOlderBotDamageCoef(), (Monster) enemy2);
+    if (Mathf.Abs(angle - 180f) <= 20f && z >= 0.5f)
+      enemy1.TakeDamage(enemy2.GetDamageFromImprove() * enemy2.GetOlderBotDamageCoef(), enemy2);
     else
     {
-      if ((double) z < 0.5)
+      if (z < 0.5f)
         return;
-      enemy2.TakeDamage(enemy1.GetDamageFromImprove() * enemy1.GetOlderBotDamageCoef(), (Monster) enemy1);
+      enemy2.TakeDamage(enemy1.GetDamageFromImprove() * enemy1.GetOlderBotDamageCoef(), enemy1);
     }
   }
 }

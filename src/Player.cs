@@ -247,7 +247,7 @@ public class Player : Monster
     {
         // The buff scale applies only to the improved speed. The perk bonus is added after it,
         // unscaled.
-        return Buffs.GetSpeedScaleFactor() * GetSpeedFromImprove() + (float)Perks.GetOnceSpeedInc();
+        return Buffs.GetSpeedScaleFactor() * GetSpeedFromImprove() + Perks.GetOnceSpeedInc();
     }
 
     public override float GetMaxHealthFromImprove()
