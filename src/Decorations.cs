@@ -31,32 +31,32 @@ public class Decorations : WorldObjectSpawner {
             int id = Random.Range(0, MeshNoCollision.Length);
             // Spawned off-field at x = -100 before SpawnObject places it, so it never appears at
             // the origin.
-            GameObject _temp = Instantiate(MeshNoCollision[id], new Vector3(-100, 0, 0), Quaternion.identity) as GameObject;
+            GameObject decoration = Instantiate(MeshNoCollision[id], new Vector3(-100, 0, 0), Quaternion.identity);
             // Random yaw from 0 to 358, since the integer Range excludes 359; prefab tilt on x and
             // z is kept.
-            _temp.transform.eulerAngles = new Vector3(MeshNoCollision[id].transform.eulerAngles.x, Random.Range(0, 359), MeshNoCollision[id].transform.eulerAngles.z);
-            _temp.transform.SetParent(_transform);
-            SpawnObject(_temp, new Vector3(1, 1, 1));
+            decoration.transform.eulerAngles = new Vector3(MeshNoCollision[id].transform.eulerAngles.x, Random.Range(0, 359), MeshNoCollision[id].transform.eulerAngles.z);
+            decoration.transform.SetParent(_transform);
+            SpawnObject(decoration, Vector3.one);
         }
 
         // Obstacle objects  
         for (int i = 0; i < CountObstacleObjects; i++) {
             int id = Random.Range(0, MeshObstacle.Length);
             // Obstacles keep the prefab height instead of ground level.
-            GameObject _temp = Instantiate(MeshObstacle[id], new Vector3(-100, MeshObstacle[id].transform.position.y, 0), Quaternion.identity) as GameObject;
-            _temp.transform.eulerAngles = new Vector3(MeshObstacle[id].transform.eulerAngles.x, Random.Range(0, 359), MeshObstacle[id].transform.eulerAngles.z);
-            _temp.transform.SetParent(_transform);
-            SpawnObject(_temp, new Vector3(1, 1, 1));
+            GameObject decoration = Instantiate(MeshObstacle[id], new Vector3(-100, MeshObstacle[id].transform.position.y, 0), Quaternion.identity);
+            decoration.transform.eulerAngles = new Vector3(MeshObstacle[id].transform.eulerAngles.x, Random.Range(0, 359), MeshObstacle[id].transform.eulerAngles.z);
+            decoration.transform.SetParent(_transform);
+            SpawnObject(decoration, Vector3.one);
         }
 
         // Physics objects  
         for (int i = 0; i < CountPhysicsObjects; i++) {
             int id = Random.Range(0, MeshPhysics.Length);
-            GameObject _temp = Instantiate(MeshPhysics[id], new Vector3(-100, 0, 0), Quaternion.identity) as GameObject;
+            GameObject decoration = Instantiate(MeshPhysics[id], new Vector3(-100, 0, 0), Quaternion.identity);
             // Physics objects keep the prefab rotation with no random yaw.
-            _temp.transform.eulerAngles = new Vector3(MeshPhysics[id].transform.eulerAngles.x, MeshPhysics[id].transform.eulerAngles.y, MeshPhysics[id].transform.eulerAngles.z);
-            _temp.transform.SetParent(_transform);
-            SpawnObject(_temp, new Vector3(1, 1, 1));
+            decoration.transform.eulerAngles = new Vector3(MeshPhysics[id].transform.eulerAngles.x, MeshPhysics[id].transform.eulerAngles.y, MeshPhysics[id].transform.eulerAngles.z);
+            decoration.transform.SetParent(_transform);
+            SpawnObject(decoration, Vector3.one);
         }
     }
 

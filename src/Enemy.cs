@@ -122,7 +122,7 @@ public class Enemy : Monster, ISporeAIController
     /// </summary>
     public void SpawnMonsterRemainsAfterDeath()
     {
-        if (_killer != null || Buffs.IsBuffActive(global::Buffs.BuffsTypes.TakeDamage))
+        if (_killer != null || Buffs.IsBuffActive(Buffs.BuffsTypes.TakeDamage))
         {
             Vector3 monsterRemainsSpawnPos = transform.position;
             FoodManager.Link.SpawnMonsterRemains(monsterRemainsSpawnPos, Level);
@@ -251,7 +251,7 @@ public class Enemy : Monster, ISporeAIController
         ImproveParam.SetImproveParam(ImproveParams.ImproveParamTypes.MaxHealth, 0);
         ImproveParam.SetImproveParam(ImproveParams.ImproveParamTypes.Speed, 0);
 
-        List<int> distrib = new List<int> { 33, 33, 33 }; ; 
+        List<int> distrib = new List<int> { 33, 33, 33 };
         while (improveParam > 0)
 		{
 			int randImproveIndex = Helper.RandomDistrib.GetRandomElementIndex(distrib);
@@ -489,7 +489,7 @@ public class Enemy : Monster, ISporeAIController
         // Picks the nearest enemy not yet passed over, rolls run, attack or idle for it, and on
         // idle moves to the next nearest; if every enemy is passed over the bot idles.
         List<Monster> alreadySelectedEnemies = new List<Monster>();
-        bool map = false;
+        bool isBehaviourChosen = false;
         do
         {
             Monster possibleEnemy = null;
@@ -511,80 +511,80 @@ public class Enemy : Monster, ISporeAIController
             {
                 if (possibleEnemy is Player)
                 {
-                    int levelOrPalyer = ((Player)possibleEnemy).GetPlayerLevel();
+                    ((Player)possibleEnemy).GetPlayerLevel();
                 }
 
-                int persentRun;
-                int persentAttac;
-                int persentIdle;
+                int percentRun;
+                int percentAttack;
+                int percentIdle;
                 if (_Handler.IdleBehaviourHandler.IsIdleBehaviour)
                 {
                     // A rival counts as much stronger at 1.2 times this level plus 3; for example
                     // level 5 treats level 9 and above as a threat.
                     if (possibleEnemy.Level >= 1.2 * Level + 3)
                     {
-                        persentRun = 70;
-                        persentAttac = 20;
-                        persentIdle = 10;
+                        percentRun = 70;
+                        percentAttack = 20;
+                        percentIdle = 10;
                     }
                     else
                     {
-                        persentRun = 10;
-                        persentAttac = 80;
-                        persentIdle = 10;
+                        percentRun = 10;
+                        percentAttack = 80;
+                        percentIdle = 10;
                     }
                 }
                 else if (_Handler.FollowHandler.IsAlreadyFollow())
                 {
                     if (possibleEnemy.Level >= 1.2 * Level + 3)
                     {
-                        persentRun = 60;
-                        persentAttac = 10;
-                        persentIdle = 30;
+                        percentRun = 60;
+                        percentAttack = 10;
+                        percentIdle = 30;
                     }
                     else
                     {
-                        persentRun = 10;
-                        persentAttac = 30;
-                        persentIdle = 60;
+                        percentRun = 10;
+                        percentAttack = 30;
+                        percentIdle = 60;
                     }
                 }
                 else
                 {
                     if (possibleEnemy.Level >= 1.2 * Level + 3)
                     {
-                        persentRun = 60;
-                        persentAttac = 10;
-                        persentIdle = 30;
+                        percentRun = 60;
+                        percentAttack = 10;
+                        percentIdle = 30;
                     }
                     else
                     {
-                        persentRun = 50;
-                        persentAttac = 20;
-                        persentIdle = 30;
+                        percentRun = 50;
+                        percentAttack = 20;
+                        percentIdle = 30;
                     }
                 }
 
-                var elementWeights = new List<int> {persentRun, persentAttac, persentIdle};
+                var elementWeights = new List<int> {percentRun, percentAttack, percentIdle};
                 int id = Helper.RandomDistrib.GetRandomElementIndex(elementWeights);
                 switch (id)
                 {
                     case 0:
                         Delegates.ChangeBotBehaviour.Invoke(this, Handler.BehaviourType.RunAway, possibleEnemy);
-                        map = true;
+                        isBehaviourChosen = true;
                         break;
                     case 1:
                         Delegates.ChangeBotBehaviour.Invoke(this, Handler.BehaviourType.Attack, possibleEnemy);
-                        map = true;
+                        isBehaviourChosen = true;
                         break;
                     case 2:
                         alreadySelectedEnemies.Add(possibleEnemy);
                         break;
                 }
             }
-        } while (!map && alreadySelectedEnemies.Count < _Handler.DetectionAreaHandler.DetectedEnemyInArea.EnemiesInDetectedZone.Count);
+        } while (!isBehaviourChosen && alreadySelectedEnemies.Count < _Handler.DetectionAreaHandler.DetectedEnemyInArea.EnemiesInDetectedZone.Count);
         
-        if (!map && alreadySelectedEnemies.Count >= _Handler.DetectionAreaHandler.DetectedEnemyInArea.EnemiesInDetectedZone.Count)
+        if (!isBehaviourChosen && alreadySelectedEnemies.Count >= _Handler.DetectionAreaHandler.DetectedEnemyInArea.EnemiesInDetectedZone.Count)
         {
             Delegates.ChangeBotBehaviour.Invoke(this, Handler.BehaviourType.Idle);
         }
@@ -617,8 +617,7 @@ public class Enemy : Monster, ISporeAIController
     {
         if (Level > linkToPlayer.Level)
         {
-            float coef;
-            coef = (float)Level / (float)linkToPlayer.Level;
+            float coef = (float)Level / (float)linkToPlayer.Level;
             if (coef > 1.2f)
                 coef = 1.2f;
             return coef;

@@ -91,8 +91,7 @@ public class EnemyForms : MonoBehaviour
     /// </summary>
     public int GetMonsterCategoryFromLevel(int levelID)
     {
-        int t_category = Mathf.FloorToInt(levelID / _LevelToCategory);
-        return t_category;
+        return Mathf.FloorToInt(levelID / _LevelToCategory);
     }
 
     /// <summary>
@@ -203,11 +202,11 @@ public class EnemyForms : MonoBehaviour
 
             ActiveMonsterSkinElement activeMonsterSkinElement = new ActiveMonsterSkinElement((MonsterSkin.eSkinCategory)t_cat, (MonsterSkin.eSkinType)t_type, t_id);
 
-            bool t_b1 = !t_monsterSkin.IsElementBought(elementType, (MonsterSkin.eSkinCategory)t_cat, (MonsterSkin.eSkinType)t_type, t_id);
+            bool t_notBought = !t_monsterSkin.IsElementBought(elementType, (MonsterSkin.eSkinCategory)t_cat, (MonsterSkin.eSkinType)t_type, t_id);
             // Parts whose discount has reached 10 are excluded from the pool.
-            bool t_b2 = MI_Menu.Link.player.LootboxData.GetSkinElementDiscount(elementType, activeMonsterSkinElement) < 10;
+            bool t_notFullyDiscounted = MI_Menu.Link.player.LootboxData.GetSkinElementDiscount(elementType, activeMonsterSkinElement) < 10;
 
-            if (t_b1 && t_b2)
+            if (t_notBought && t_notFullyDiscounted)
             {
                 allSkinForms.Add(activeMonsterSkinElement);
             }

@@ -24,7 +24,7 @@ public class EnemyManager : MonoBehaviour {
     public void SpawnAllEnemy() {
         GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
         if (playerObj != null) {
-            int _playerLevel = playerObj.GetComponent<Player>().GetPlayerLevel();
+            playerObj.GetComponent<Player>().GetPlayerLevel();
         }
         int _countBots = GameConstants.GameMode_CountBot(GameMode.Link.GetGameMode());
         for (int i = 0; i < PoolEnemy.Length; i++) {

@@ -5,7 +5,7 @@ public interface IMonsterAnimation
 {
     void Move(float speed, bool status);
 
-    void JumpInEath();
+    void JumpInEarth();
 
     void JumpOfEarth();
 

@@ -22,7 +22,7 @@ public class MonsterAnimationController : IMonsterAnimation, IAnimationControlle
         animator.SetBool("isMoved", status);
     }
 
-    public void JumpInEath() {
+    public void JumpInEarth() {
         ResetAnimatorSpeed();
     }
 

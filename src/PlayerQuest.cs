@@ -55,16 +55,16 @@ public class PlayerQuest : WorldObjectSpawner
         if (PlayerPrefs.GetInt("QuestStage") > 0)
         {
             var pos = _player.bodyTransform.position;
-            var q = PlayerPrefs.GetInt("QuestStage");
-            var pos2 = PoolQuestPlatforms[q - 1].transform.position;
-            var dir = (pos2 - pos).normalized;
+            var questStage = PlayerPrefs.GetInt("QuestStage");
+            var platformPos = PoolQuestPlatforms[questStage - 1].transform.position;
+            var dir = (platformPos - pos).normalized;
 
             // Atan2 measures counterclockwise from +X in the X-Z plane; negating it turns it into
             // Unity's clockwise yaw.
             var angle = Mathf.Atan2(dir.z, dir.x) * Mathf.Rad2Deg * -1;
-            var snapped_angle = Helper.NormalizeAngle(angle);
+            var normalizedAngle = Helper.NormalizeAngle(angle);
 
-            PlayerArrow.transform.eulerAngles = new Vector3(0, snapped_angle, 0);
+            PlayerArrow.transform.eulerAngles = new Vector3(0, normalizedAngle, 0);
             PlayerArrow.transform.position = pos;
         }
     }

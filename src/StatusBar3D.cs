@@ -60,7 +60,7 @@ public class StatusBar3D : MonoBehaviour, IStatusBar3D {
 
     public void DebugSize(Vector3 botsize) {
         // Only sizes under 1 on x enlarge the debug text, by adding 1 to each axis.
-        if (botsize.x >= 1) return; ;
+        if (botsize.x >= 1) return;
         Debug.transform.localScale = new Vector3(botsize.x + 1, botsize.y + 1, botsize.z + 1);
     }
 

@@ -233,9 +233,8 @@ namespace Game
                 _RamblerOldPositionSet = true;
             }
             PlayerPrefs.SetFloat("TaskTraveledDist", PlayerPrefs.GetFloat("TaskTraveledDist") + Vector3.Distance(_RamblerOldPosition, _player.bodyTransform.position));
-            var tempDist = 0;
-            tempDist = Mathf.FloorToInt(PlayerPrefs.GetFloat("TaskTraveledDist") / GameConstants.OneMileInUnits);
-            RoundTasksManager.Link.SetTaskStep(RoundTasksManager.eTask.Task11, tempDist);
+            int milesInUnits = Mathf.FloorToInt(PlayerPrefs.GetFloat("TaskTraveledDist") / GameConstants.OneMileInUnits);
+            RoundTasksManager.Link.SetTaskStep(RoundTasksManager.eTask.Task11, milesInUnits);
             _RamblerOldPosition = _player.bodyTransform.position;
         }
 

@@ -138,7 +138,7 @@ namespace Game
         //Даётся задание не по пройденному игроком пути, а по прокачке игрока
         public void GiveTasks(int giveCount)
         {
-            int tempLevel = _player.GetPlayerLevel();
+            _player.GetPlayerLevel();
 
             ActualTasks.Clear();
 
@@ -274,9 +274,9 @@ namespace Game
 
         public string GetDescription(ActualTask task)
         {
-            string tempReturn = Tasks[(int)task.TaskID].Description;
+            string description = Tasks[(int)task.TaskID].Description;
 
-            if (tempReturn.IndexOf("%value%") != -1)
+            if (description.IndexOf("%value%") != -1)
             {
                 int plugValue = task.MaxValue;
 
@@ -289,15 +289,15 @@ namespace Game
                         deathName = deathName.Replace("_", " ");
                     }
                     deathName = dicDeath[deathName];
-                    tempReturn = tempReturn.Replace("%value%", deathName);
+                    description = description.Replace("%value%", deathName);
                 }
                 else
                 {
-                    tempReturn = tempReturn.Replace("%value%", plugValue.ToString());
+                    description = description.Replace("%value%", plugValue.ToString());
                 }
             }
 
-            return tempReturn;
+            return description;
         }
 
         public void GiveAwardForTask()

@@ -138,17 +138,16 @@ namespace SporeAI
                 // Iterates over a copy because entries are removed inside the loop.
                 foreach (var detectedInGeneral in AllReceivedObjects.ToArray())
                 {
-                    bool isGlobalObjectLeft = false;
+                    bool isStillInZone = false;
                     foreach (var detectedInZone in detectedObjects)
                     {
                         if (detectedInGeneral.Equals(detectedInZone))
                         {
-                            // Despite the name, true means the object is still in the zone.
-                            isGlobalObjectLeft = true;
+                            isStillInZone = true;
                         }
                     }
 
-                    if (!isGlobalObjectLeft)
+                    if (!isStillInZone)
                     {
                         OnObjectLeftZone(detectedInGeneral);
                         AllReceivedObjects.Remove(detectedInGeneral);

@@ -17,19 +17,19 @@ namespace SporeAI
             // Only Monster controllers hunt walking food.
             if (controller is Monster)
             {
-                WalkingFood.WalkingFood goalBuffRock = null;
+                WalkingFood.WalkingFood goalWalkingFood = null;
                 // Prey 999 or more units away is never chosen.
                 float farDistance = 999;
-                foreach (var WFood in handler.DetectionAreaHandler.DetectedWalkingFoodInArea.WalkingFoodInArea)
+                foreach (var walkingFood in handler.DetectionAreaHandler.DetectedWalkingFoodInArea.WalkingFoodInArea)
                 {
-                    float length = Vector3.Distance(controller.GetTransform().position, WFood.GetTransform().position);
+                    float length = Vector3.Distance(controller.GetTransform().position, walkingFood.GetTransform().position);
                     if (length < farDistance)
                     {
-                        goalBuffRock = WFood;
+                        goalWalkingFood = walkingFood;
                         farDistance = length;
                     }
                 }
-                return goalBuffRock;
+                return goalWalkingFood;
             }
             return null;
         } 
@@ -80,17 +80,17 @@ namespace SporeAI
                 }
 
                 // Entries lacking a Food component are skipped.
-                var Food = food.GetComponent<Food>();
-                if(Food == null)
+                var foodComponent = food.GetComponent<Food>();
+                if(foodComponent == null)
                 {
                     continue;
                 }
 
-                var foodPos = Food.GetPosition();
+                var foodPos = foodComponent.GetPosition();
                 float length = Vector3.Distance(foodPos, actualPosition);
                 if (length < farDistance)
                 {
-                    goalRandomFood = Food;
+                    goalRandomFood = foodComponent;
                     farDistance = length;
                 }
             }

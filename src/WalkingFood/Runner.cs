@@ -271,11 +271,9 @@ namespace WalkingFood
             SetBaseParams(baseParams);
 
 
-            float[] interval = null;
-
             // The key is read with this exact spelling; renaming it would stop the remote value
             // from loading.
-            interval = Helper.ReadDataFromStringToFloat(RemoteSettings.GetString(RS_PrefixType + "IntervalWalkingTimeInOneDireciton"));
+            float[] interval = Helper.ReadDataFromStringToFloat(RemoteSettings.GetString(RS_PrefixType + "IntervalWalkingTimeInOneDireciton"));
             if(interval.Length > 1)
             {
                 IntervalWalkingTimeInOneDirection = interval;
