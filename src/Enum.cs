@@ -269,16 +269,16 @@ public class Buffs
     {
         if (_monster is Enemy)
         {
-            // Enemies accept only buffs 5 (Deceleration) and 6 (TakeDamage).
-            if (buffID != 5 && buffID != 6)
+            // Enemies accept only Deceleration and TakeDamage.
+            if (buffID != (int)BuffsTypes.Deceleration && buffID != (int)BuffsTypes.TakeDamage)
             {
                 return;
             }
         }
 
-        // Buff 0 (BonusDNA) is a one-time pickup. It sets no flag or timer and only raises the
-        // activation event, which PlayerBuffs handles.
-        if (buffID != 0)
+        // BonusDNA is a one-time pickup. It sets no flag or timer and only raises the activation
+        // event, which PlayerBuffs handles.
+        if (buffID != (int)BuffsTypes.BonusDNA)
         {
             BuffID[buffID] = true;
             // -1 means using the remote-configured default duration.
@@ -297,7 +297,7 @@ public class Buffs
 
         if (_monster is Player)
         {
-            if (buffID != 5 && buffID != 6)
+            if (buffID != (int)BuffsTypes.Deceleration && buffID != (int)BuffsTypes.TakeDamage)
             {
                 DelegatesManager.OnPlayerTakeBuffBonus.Invoke();
             }

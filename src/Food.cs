@@ -30,10 +30,10 @@ public class Food : WorldObjectSpawner, IGoalObject {
             Monster monster = null;
             if (col.tag == "Player") {
                 Player player = col.GetComponent<Player>();
-                // The DNA multiplier is 1 by default, 2 with buff 1 or Double_DNA alone, and 4
+                // The DNA multiplier is 1 by default, 2 with MulDNA or Double_DNA alone, and 4
                 // when both are active (2 + 2).
                 int multipleHackCount = 1;
-                if (player.Buffs.IsBuffActive(1)) {
+                if (player.Buffs.IsBuffActive(Buffs.BuffsTypes.MulDNA)) {
                     multipleHackCount = 2;
                 }
                 if (player.Abilities.IsNowUsedAbility(Abilities.eType.Double_DNA)) {

@@ -111,9 +111,9 @@ public class GI_UIElements : MonoBehaviour
 		if (_player == null)
 			return;
 
-		// The default mode shows total DNA. Survive shows DNA got this round. Scavenger shows
-		// round DNA against the amount needed to win, e.g. "30/50".
-		if (GameMode.Link.GetGameMode() == default(GameMode.eGameMode))
+		// Classic shows total DNA. Survive shows DNA got this round. Scavenger shows round DNA
+		// against the amount needed to win, e.g. "30/50".
+		if (GameMode.Link.GetGameMode() == GameMode.eGameMode.Classic)
 			DNACount.text = string.Empty + _player.PlayerData.GetPlayerDNA();
 		else if (GameMode.Link.GetGameMode() == GameMode.eGameMode.Survive)
 			DNACount.text = string.Empty + PlayerPrefs.GetInt("Data_GotDNAperRound");

@@ -4,7 +4,7 @@ public class PlayerBuffs
 {
     Player _player;
     /// <summary>
-    /// The DNA amount granted by buff 0, which is set from remote settings.
+    /// The DNA amount granted by the BonusDNA buff, which is set from remote settings.
     /// </summary>
     int BonusDNACount = GameConstants.defaultBuffBonusDNA;
 
@@ -41,7 +41,7 @@ public class PlayerBuffs
             return;
         }
 
-        if (buffID != 0)
+        if (buffID != (int)Buffs.BuffsTypes.BonusDNA)
         {
             return;
         }

@@ -46,7 +46,7 @@ public class TrapBuffRock : WorldObjectSpawner, ITrap, IGoalObject
     {
         ActivateRock();
         SpawnObject(this.gameObject, _ColliderRadius, 10f, 10f);
-        SetRotY(-200f, 0);
+        SetRotY(-200f, WorldCoordinate.World);
     }
 
     void ActivateRock()
@@ -137,29 +137,29 @@ public class TrapBuffRock : WorldObjectSpawner, ITrap, IGoalObject
 
     void GiveBuff(Player player)
     {
-        int buffName = 0;
+        int buffName = (int)Buffs.BuffsTypes.BonusDNA;
         // The integer Range excludes 100, so each of the five buffs has a 20% chance.
         int randomBuff = UnityEngine.Random.Range(0, 100);
 
         if (randomBuff < 20)
         {
-            buffName = 0;
+            buffName = (int)Buffs.BuffsTypes.BonusDNA;
         }
         else if (randomBuff < 40)
         {
-            buffName = 1;
+            buffName = (int)Buffs.BuffsTypes.MulDNA;
         }
         else if (randomBuff < 60)
         {
-            buffName = 2;
+            buffName = (int)Buffs.BuffsTypes.IncDamage;
         }
         else if (randomBuff < 80)
         {
-            buffName = 3;
+            buffName = (int)Buffs.BuffsTypes.IncSpeed;
         }
         else if (randomBuff < 100)
         {
-            buffName = 4;
+            buffName = (int)Buffs.BuffsTypes.GodMode;
         }
 
         player.Buffs.ActivateBuff(buffName, -1f);

@@ -72,7 +72,7 @@ namespace StandartPhysics
             //Если стики по координатам X и Y не нулевые, создаём новый угол для плавного поворота
             if (dirX != 0 || dirZ != 0)
             {
-                tempTurnAngle = Mathf.Atan2(dirZ, dirX)*57.29578F-90;
+                tempTurnAngle = Mathf.Atan2(dirZ, dirX)*Mathf.Rad2Deg-90;
             }
             else
             {

@@ -149,12 +149,12 @@ namespace WalkingFood
                     Player player = other.collider.GetComponent<Player>();
 
                     player.AddHealth(RewardHP);
-                    // Multiplier rules: 1 by default; 2 with buff 1 or with Double_DNA alone; 4
+                    // Multiplier rules: 1 by default; 2 with MulDNA or with Double_DNA alone; 4
                     // with both. With RewardDNA 5 and a food perk bonus of 3, both active give
                     // 5*4+3 = 23.
                     int multiplier = 1;
 
-                    if(player.Buffs.IsBuffActive(1))
+                    if(player.Buffs.IsBuffActive(Buffs.BuffsTypes.MulDNA))
                     {
                         multiplier = 2;
                     }
